@@ -1,0 +1,7 @@
+namespace VcrApp.Code.Auto_Update.AutoUpdateHelper
+{
+    public interface IAutoUpdater
+    {
+        void Update();
+    }
+}

@@ -1,0 +1,9 @@
+namespace VcrApp.Code.Commands
+{
+    public interface ICommand
+    {
+        object Owner { get; set; }
+
+        void Execute();
+    }
+}

@@ -1,0 +1,9 @@
+namespace VcrApp.Code.Configs
+{
+    public class InventoryControllerConfig
+    {
+        public InventoryControllerConfig() { }
+
+        public static string SortingProperty = "Title";
+    }
+}

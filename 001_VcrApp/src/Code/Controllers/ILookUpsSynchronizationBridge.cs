@@ -1,0 +1,9 @@
+namespace VcrApp.Code.Controllers
+{
+    public interface ILookUpsSynchronizationBridge
+    {
+        bool IsNeedSynchronize();
+
+        void Synchronize();
+    }
+}

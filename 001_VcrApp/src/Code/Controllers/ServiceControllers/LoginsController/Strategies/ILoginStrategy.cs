@@ -1,0 +1,9 @@
+namespace VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies
+{
+    public interface ILoginStrategy
+    {
+        bool CheckLogin(string domain, string login, string password);
+
+        void StartAction(string clearDomain);
+    }
+}

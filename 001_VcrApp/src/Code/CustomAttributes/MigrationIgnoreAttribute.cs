@@ -1,0 +1,7 @@
+using System;
+
+namespace VcrApp.Code.CustomAttributes {
+
+    public class MigrationIgnoreAttribute : Attribute {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace VcrApp.Code
+{
+    public class IdChangingEventArgs : EventArgs
+    {
+        public long NewId { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Data.Objects;
+using VcrApp.Code.Controllers.ServiceControllers;
+using VcrApp.Code.Controllers.Utilities;
+using VcrApp.Entities.ReportEntities;
+using VcrApp.Entities.ServiceEntities;
+
+namespace VcrApp.Code.Models
+{
+    public abstract class AbstractServiceModel
+    {
+        protected AbstractServiceModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace VcrApp.Code
+{
+    public class TextChangingEventArgs : EventArgs
+    {
+        public string NewText { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace DalneTor
+{
+    public delegate void ShowHandler();
+}

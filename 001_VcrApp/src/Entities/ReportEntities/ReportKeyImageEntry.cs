@@ -1,0 +1,29 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace VcrApp.Entities.ReportEntities
+{
+    public class ReportKeyImageEntry : IImageRelationContainer<ReportKey, string>
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public string id { get; set; }
+
+        public ReportKey Owner { get; set; }
+        public ImageEntry ImageEntry { get; set; }
+
+        [ForeignKey("Owner")]
+        public string Owner_Id { get; set; }
+
+        [ForeignKey("ImageEntry")]
+        public string ImageEntry_Id { get; set; }
+
+        public long Order { get; set; }
+
+        public ReportKeyImageEntry()
+        {
+            id = Guid.NewGuid().ToString();
+        }
+    }
+}

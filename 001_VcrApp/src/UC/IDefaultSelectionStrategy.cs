@@ -1,0 +1,7 @@
+namespace VcrApp.UC
+{
+    public interface IDefaultSelectionStrategy
+    {
+        string GetDefaultText(string name);
+    }
+}

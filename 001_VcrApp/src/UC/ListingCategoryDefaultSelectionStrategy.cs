@@ -1,0 +1,16 @@
+using VcrApp.Code.Configs;
+using VcrApp.Code.Controllers;
+using VcrApp.Code.Controllers.ServiceControllers;
+using VcrApp.Entities.ReportStructureEntities;
+
+namespace VcrApp.UC
+{
+    public class ListingCategoryDefaultSelectionStrategy : IDefaultSelectionStrategy
+    {
+        public string GetDefaultText(string name)
+        {
+            var defaultListingCategory = ServiceController.SystemModel.GetDefault("listing_category");
+            return defaultListingCategory;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VcrApp.UC.Primitives
+{
+    public interface ILocalizeable
+    {
+        void LocalizeStrings();
+    }
+}

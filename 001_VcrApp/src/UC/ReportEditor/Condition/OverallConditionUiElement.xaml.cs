@@ -1,0 +1,10 @@
+namespace VcrApp.UC.ReportEditor.Condition
+{
+    public class OverallConditionUiElement : ExtendedConditionUiElement
+    {
+        public OverallConditionUiElement()
+        {
+
+        }
+    }
+}

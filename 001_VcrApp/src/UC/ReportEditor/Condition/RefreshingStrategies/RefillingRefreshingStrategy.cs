@@ -1,0 +1,18 @@
+using VcrApp.Entities.ServiceEntities;
+using System.Collections.ObjectModel;
+using VcrApp.UC.ReportEditor.Condition;
+using VcrApp.Code.Controllers.ContentController.InformationFillers;
+using VcrApp.Code.Controllers.ContentController;
+
+namespace VcrApp.UC.ReportEditor.Condition.RefreshingStrategies
+{
+	public class RefillingRefreshingStrategy : IRefreshingStrategy
+	{
+		public void Refresh(IResponsiveUIElement fillableElement, ObservableCollection<ILookUp> lookUps)
+		{
+			ReportsController.Binder.MainInformationElementsDictionary[fillableElement].ItemsList = lookUps;
+			fillableElement.RefreshFilling();
+		}
+	}
+
+}

@@ -1,0 +1,35 @@
+using System.Windows;
+using System.Windows.Controls;
+using VcrApp.Code.Static.Dialogs;
+using VcrApp.UC.Panels.Images;
+using VcrLocalization.Localization;
+using VcrLocalization.Localization.Localizers;
+
+namespace VcrApp.Windows
+{
+    /// <summary>
+    /// Interaction logic for ImagesAddingWindow.xaml
+    /// </summary>
+    public partial class ImagesAddingWindow
+    {
+        public ImagesAddingWindow()
+        {
+            InitializeComponent();
+            PrepareStrings();
+            Loaded += OnLoaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs routedEventArgs)
+        {
+        }
+
+        #region Localization
+
+        public void PrepareStrings()
+        {
+            Title = LocalizationController.Translate(LocalizedContentConfig.Title_ImagesAdding);
+        }
+
+        #endregion
+    }
+}

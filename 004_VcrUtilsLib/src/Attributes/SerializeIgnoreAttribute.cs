@@ -1,0 +1,9 @@
+using System;
+using System.Xml.Serialization;
+
+namespace VcrUtilsLib.Attributes
+{
+    public class SerializeIgnoreAttribute:Attribute
+    {
+    }
+}
