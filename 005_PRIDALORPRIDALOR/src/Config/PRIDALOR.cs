@@ -52,8 +52,8 @@ namespace PRIDALOR.PRIDALOR.Events
 namespace PRIDALOR.PRIDALOR.Exceptions
 {
     using System;
-	using PRIDALOR.PRIDALOR.Config;
-	using PRIDALOR.PRIDALOR.Helpers;
+	using global::PRIDALOR.PRIDALOR.Config;
+	using global::PRIDALOR.PRIDALOR.Helpers;
 
     public class BadServerReturnsException : Exception
     {

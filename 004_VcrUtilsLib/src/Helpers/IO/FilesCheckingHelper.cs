@@ -13,7 +13,7 @@ namespace VcrUtilsLib.Helpers.IO
     /// <summary>
     /// Проверяет файлы для чтения
     /// </summary>
-    public class FilesCheckingHelper
+    public static class FilesCheckingHelper
     {
         /// <summary>
         /// Ждет доступности файла
@@ -81,7 +81,7 @@ namespace VcrUtilsLib.Helpers.IO
         /// </summary>
         /// <param name="source"> Полный путь к файлу изображения </param>
         /// <returns> Длинна </returns>
-        public static long CheckImageLength(string source)
+        public static long CheckImageLength(this string source)
         {
             // Waits for up to five 200 ms sleeps, about one second, before opening the file.
             WaitForFile(source, 200, 5);

@@ -11,7 +11,7 @@ using System.Windows.Media;
 
 namespace VcrUtilsLib.Helpers.MVVC
 {
-    public class ChildsHelper
+    public static class ChildsHelper
     {
         /// <summary>
         /// Возвращает всех дочерних объектов по каркасу
@@ -19,7 +19,7 @@ namespace VcrUtilsLib.Helpers.MVVC
         /// <typeparam name="T"></typeparam>
         /// <param name="parent"></param>
         /// <returns></returns>
-        public static List<T> GetLogicalChildCollection<T>(object parent) where T : class
+        public static List<T> GetLogicalChildCollection<T>(this object parent) where T : class
         {
             // Results come in depth-first order, with a parent before its own descendants, and the
             // starting object itself is never included.
@@ -91,7 +91,7 @@ namespace VcrUtilsLib.Helpers.MVVC
         /// <typeparam name="T">Тип</typeparam>
         /// <param name="element">Элемент</param>
         /// <returns></returns>
-        public static HashSet<T> FindVisualChilds<T>(UIElement element) where T : UIElement
+        public static HashSet<T> FindVisualChilds<T>(this UIElement element) where T : UIElement
         {
             // A HashSet holds the results, so their order is not kept and each element is listed
             // once.

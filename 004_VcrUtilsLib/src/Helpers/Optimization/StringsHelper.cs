@@ -146,7 +146,7 @@ namespace VcrUtilsLib.Helpers.Optimization
             return new string(newChars);
         }
 
-        public static bool StartsWithInLowCase(String s, String startsFrom)
+        public static bool StartsWithInLowCase(this String s, String startsFrom)
         {
             // s must be at least as long as the prefix, and then only the prefix's characters are
             // compared, so "Report.pdf" starts with "REP".

@@ -1,0 +1,9 @@
+namespace VcrUtilsLib.WorkingQueue
+{
+    public interface IDownloadingSubscriber
+    {
+        string Name { get; }
+
+        void LoadingDone(object sender, AwaitableWorkFinishedArgs e);
+    }
+}

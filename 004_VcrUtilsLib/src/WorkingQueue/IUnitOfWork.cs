@@ -1,0 +1,7 @@
+namespace VcrUtilsLib.WorkingQueue
+{
+    public interface IUnitOfWork
+    {
+        void Do();
+    }
+}
