@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers;
-using VcrApp.Code.Controllers.Files;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Configs;
 using VcrUtilsLib.Helpers.IO;

@@ -14,7 +14,6 @@ using VcrApp.Code.LoadingQueue;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
-using VcrApp.Serializers.Base;
 using VcrLocalization;
 using VcrUtilsLib.LogsController;
 using PRIDALOR.PRIDALOR;

@@ -6,7 +6,6 @@ using System.Reflection;
 using VcrApp.Code;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Helpers;
-using VcrApp.Code.Managers;
 using VcrApp.Code.Models;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;

@@ -5,7 +5,6 @@
 using VcrApp.Entities.ServiceEntities;
 using System.Windows.Controls;
 using System.Windows;
-using VcrApp.Services;
 
 namespace VcrApp.UC {
     public partial class CustomComboBoxItem : UserControl

@@ -19,7 +19,6 @@ using VcrApp.Code.Models;
 using VcrApp.UC;
 using VcrApp.UC.Primitives;
 using VcrApp.Windows;
-using VcrUtilsLib.Controllers.DI.DependentObjects;
 using VcrUtilsLib.Helpers.IO;
 
 namespace VcrApp.UC

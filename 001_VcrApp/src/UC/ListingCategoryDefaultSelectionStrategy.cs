@@ -1,7 +1,6 @@
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ServiceControllers;
-using VcrApp.Entities.ReportStructureEntities;
 
 namespace VcrApp.UC
 {

@@ -1,6 +1,5 @@
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers;
-using VcrApp.Entities.ReportStructureEntities;
 
 namespace VcrApp.UC
 {

@@ -9,7 +9,6 @@ using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Models;
-using VcrApp.Code.Providers;
 using VcrApp.Entities.ServiceEntities;
 using VcrApp.UC.ReportEditor.Condition;
 using VcrApp.UC.ReportEditor.Condition.RefreshingStrategies;

@@ -9,7 +9,6 @@ using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;
 using VcrLocalization.Localization;
-using VcrUtilsLib.Helpers.AppHandlers;
 using VcrUtilsLib.Helpers.IO;
 using VcrUtilsLib.Helpers.MVVC;
 

@@ -14,8 +14,6 @@ namespace VcrApp.Windows
     using VcrApp.Code.Containers;
     using VcrApp.Code.Controllers.ServiceControllers;
     using VcrApp.Code.Helpers;
-    using VcrApp.Code.Models.Logs;
-    using VcrApp.Code.Models.User;
     using VcrApp.Code.Controllers;
     using VcrApp.UC.Panels;
     using VcrLocalization.Localization;

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using VcrApp.Code.Static.Dialogs;
-using VcrApp.UC.Panels.Images;
 using VcrLocalization.Localization;
-using VcrLocalization.Localization.Localizers;
 
 namespace VcrApp.Windows
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Containers;
-using VcrApp.Code.Controllers.ContentController.ContentControllers;
 using VcrApp.UC.ReportEditor.Condition;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ServiceEntities;

@@ -7,18 +7,13 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers;
-using VcrApp.Code.Controllers.ContentController;
-using VcrApp.Code.Controllers.ContentController.ContentControllers;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Models;
-using VcrApp.Code.Static.Dialogs;
 using VcrApp.Entities;
 using VcrLocalization.Localization;
-using VcrLocalization.Localization.Localizers;
 using VcrResources.Resources;
 using System.Windows.Forms;
 using VcrApp.Code.Commands;
-using VcrApp.UC.UC_DataGrid.UC_DataGrid.UC_Commands.Actions;
 using VcrUtilsLib.Helpers.Device;
 using PRIDALOR.PRIDALOR.Session;
 

@@ -1,13 +1,8 @@
-using VcrApp.Code.Connection;
 using VcrApp.Code.Controllers;
-using VcrApp.Code.Controllers.FilesAndImages;
-using VcrApp.Properties;
 using VcrApp.UC;
 using VcrApp.UC.ReportEditor;
 using VcrLocalization.Localization;
 using VcrUtilsLib;
-using VcrUtilsLib.LogsController.MessageFormatters;
-using VcrUtilsLib.LogsINotify;
 
 namespace VcrApp.Code.Configs
 {

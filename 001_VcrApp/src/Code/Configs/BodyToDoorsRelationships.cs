@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VcrUtilsLib;
-using VcrUtilsLib.Helpers.Visuals;
 
 namespace VcrApp.Code.Configs
 {

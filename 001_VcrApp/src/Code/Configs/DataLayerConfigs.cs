@@ -1,9 +1,5 @@
 using System;
 using VcrUtilsLib;
-using VcrUtilsLib.CoreDataLayer;
-using VcrUtilsLib.Helpers.Files;
-using VcrUtilsLib.LogsController.MessageFormatters;
-using VcrUtilsLib.LogsController.Output;
 
 namespace VcrApp.Code.Configs
 {

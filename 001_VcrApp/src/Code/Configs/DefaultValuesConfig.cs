@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using VcrApp.Properties;
 using System.Collections.ObjectModel;
-using VcrApp.Code.Controllers.Objects;
-using VcrApp.Code.Models.Domain;
 using System.Linq;
 
 namespace VcrApp.Code.Configs {

@@ -4,7 +4,6 @@ using System.Linq;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Helpers;
 using VcrApp.Entities.ReportEntities;
-using VcrApp.UC.Dictionaries.Condition;
 using VcrApp.UC.ReportEditor.Condition;
 using VcrApp.Windows;
 using VcrUtilsLib;

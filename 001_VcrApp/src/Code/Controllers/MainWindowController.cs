@@ -16,7 +16,6 @@ using VcrApp.Code.ToolStates;
 using VcrApp.Serializers;
 using VcrLocalization.Localization;
 using VcrUtilsLib;
-using VcrUtilsLib.Exceptions;
 using VcrUtilsLib.Helpers.IO;
 using VcrUtilsLib.LogsController;
 using PRIDALOR.PRIDALOR;

@@ -9,7 +9,6 @@ using VcrApp.Code.LoadingQueue;
 using VcrApp.Code.Models;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;
-using VcrApp.Model;
 using VcrApp.UC.Primitives;
 using VcrApp.Windows;
 using VcrLocalization.Localization;

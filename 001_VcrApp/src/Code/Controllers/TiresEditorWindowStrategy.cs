@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VcrApp.Code.Configs;
-using VcrApp.Code.Context;
 using VcrApp.Code.Helpers;
 using VcrApp.Windows;
 

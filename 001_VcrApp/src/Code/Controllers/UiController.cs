@@ -18,8 +18,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using VcrApp.Code.Configs;
-using VcrApp.Code.Configs.Template;
-using VcrApp.Code.Controllers.Strategies;
 using VcrApp.Code.Helpers;
 using VcrApp.UC.ReportEditor;
 using VcrApp.UC.ReportEditor.Condition;

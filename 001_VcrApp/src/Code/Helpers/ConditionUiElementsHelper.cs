@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Windows.Controls;
-using VcrApp.Code.Controllers.ContentController;
-using VcrApp.Code.Extensions;
 using VcrApp.UC.ReportEditor.Condition;
 using VcrResources.Resources;
 using VcrUtilsLib.Helpers.Optimization;

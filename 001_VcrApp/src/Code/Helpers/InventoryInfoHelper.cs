@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Objects;
 using System.Linq;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers.ServiceControllers;
-using VcrApp.Code.Controllers.Utilities;
 using VcrApp.Code.Models;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
-using VcrApp.Localization;
 
 namespace VcrApp.Code.Helpers
 {

@@ -1,6 +1,4 @@
-using System.Data.Objects;
 using VcrApp.Code.Controllers.ServiceControllers;
-using VcrApp.Code.Controllers.Utilities;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
 

@@ -7,12 +7,8 @@ using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Reflection;
 using VcrApp.Code.Helpers.FillingHelpers;
-using VcrApp.Code.Models.BusinessEntities;
-using VcrApp.Code.Models.BusinessEntities.Interfaces;
 using VcrApp.Entities.ReportEntities;
-using VcrApp.Entities.ServiceDocuments;
 using VcrApp.Entities.ServiceEntities;
-using VcrUtilsLib.Functional.Localizator;
 using VcrUtilsLib.Helpers.Optimization;
 
 

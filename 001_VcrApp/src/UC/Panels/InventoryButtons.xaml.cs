@@ -6,7 +6,6 @@ using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.UC.Primitives;
 using VcrLocalization.Localization;
-using VcrApp.Code.ApplicationLogs;
 using VcrApp.Windows.ServiceWindows;
 using VcrUtilsLib.Helpers.Device;
 

@@ -5,10 +5,7 @@ using System.Windows.Input;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.UC.CustomUiElements;
 using VcrUtilsLib.Helpers.MVVC;
-using VcrUtilsLib.Helpers.OperationsWithFile;
 using VcrUtilsLib.Helpers.Optimization;
-using VcrUtilsLib.Helpers.Optimization.WindowsHelpers;
-using VcrUtilsLib.Helpers.UI;
 
 namespace VcrApp.UC.Panels
 {

@@ -10,7 +10,6 @@ using VcrApp.Entities.ReportEntities;
 using VcrApp.UC.Primitives;
 using VcrLocalization.Localization;
 using VcrUtilsLib;
-using VcrUtilsLib.GlobalizedStringProvider;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using VcrApp.Code.Containers;
-using VcrApp.Code.Controllers.ContentController;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ServiceEntities;
 using VcrApp.UC.ReportEditor.Condition;

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using VcrLocalization.Localization;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers.ServiceControllers;
-using VcrApp.Code.Logs;
 using VcrApp.Entities.ServiceEntities;
 using VcrApp.UC.Primitives;
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using VcrApp.UC.Primitives;
-using VcrApp.Entities.Html.Evnerex;
 using VcrApp.Entities.ReportEntities;
 using VcrLocalization.Localization;
 using VcrUtilsLib.Helpers.Optimization;

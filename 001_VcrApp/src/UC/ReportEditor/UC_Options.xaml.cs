@@ -11,7 +11,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers;
-using VcrApp.Code.Controllers.ContentController;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;

@@ -4,7 +4,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using VcrApp.Code.Configs;
-using VcrApp.Code.Controllers.ContentController;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.UC.Primitives;
 using VcrLocalization.Localization;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Ninject.Infrastructure.Language;
-using VcrApp.Code.Controllers.ContentControllers.Pages;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Helpers;
 using VcrApp.Code.Helpers.FillingHelpers;

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Data;
 using VcrApp.Code.Configs;
-using VcrApp.Code.Context;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Helpers;
 using VcrApp.Code.LoadingQueue;

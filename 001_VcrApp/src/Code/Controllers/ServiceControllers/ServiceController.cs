@@ -1,14 +1,12 @@
 using System;
 using System.Windows;
 using Ninject;
-using VcrApp.Code.Controllers.ContentControllers.Interfaces;
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController;
 using VcrApp.Code.Controllers.ServiceControllers.SynchronizationController;
 using VcrApp.Code.Controllers.ServiceControllers.ValidationController;
 using VcrApp.Code.Helpers.FillingHelpers;
 using VcrApp.Code.LoadingQueue;
 using VcrApp.Code.Models;
-using VcrApp.Code.Models.UpdateController;
 using VcrApp.Windows;
 using VcrUtilsLib.LogsController;
 

@@ -8,7 +8,6 @@ namespace VcrApp.UC.ReportEditor.Condition
     using System.Windows.Media;
     using System.Windows.Shapes;
     using Code.Controllers;
-    using Code.Controllers.WindowsController.ReportEditor.Condition;
     using Code.Helpers;
     using Entities.ReportEntities;
     using VcrUtilsLib.LogsController;

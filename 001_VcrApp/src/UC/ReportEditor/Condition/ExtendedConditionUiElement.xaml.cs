@@ -1,7 +1,6 @@
 namespace VcrApp.UC.ReportEditor.Condition
 {
 	using Code.Controllers;
-	using Code.Controllers.WindowsController.ReportEditor.Condition;
 
 	public class ExtendedConditionUiElement : ConditionUiElement
 	{

@@ -7,7 +7,6 @@ using VcrUtilsLib.Helpers.IO;
 using VcrApp.Code.Containers;
 using VcrApp.UC;
 using VcrApp.Entities.ServiceEntities;
-using VcrApp.Code.Controllers.ContentController;
 
 namespace VcrApp.UC.UiElementsStrategies.NotificationStrategies
 {

@@ -6,10 +6,8 @@ using VcrApp.Code.Proxies;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
-using VcrApp.ServiceLibrary.Services;
 using VcrUtilsLib;
 using VcrUtilsLib.LogsController;
-using VcrResources.LanguageKeys.Keys;
 
 namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationController
 {

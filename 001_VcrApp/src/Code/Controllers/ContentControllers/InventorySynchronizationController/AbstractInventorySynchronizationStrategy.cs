@@ -8,9 +8,7 @@ using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Proxies;
 using VcrApp.Entities;
 using VcrApp.Entities.ReportEntities;
-using VcrApp.ServiceLibrary.Services;
 using VcrApp.Entities.ServiceEntities;
-using VcrResources.LanguageKeys.Keys;
 
 namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationController
 {

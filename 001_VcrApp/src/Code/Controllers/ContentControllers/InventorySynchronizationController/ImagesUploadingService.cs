@@ -11,7 +11,6 @@ using VcrUtilsLib;
 using PRIDALOR.PRIDALOR.Exceptions;
 using PRIDALOR.PRIDALOR.Helpers;
 using PRIDALOR.PRIDALOR.Objects.Images;
-using PRIDALOR.PRIDALOR.Objects.Reports;
 using VcrUtilsLib.LogsController;
 
 namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationController

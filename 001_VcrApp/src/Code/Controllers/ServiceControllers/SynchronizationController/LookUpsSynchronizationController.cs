@@ -3,12 +3,8 @@
  * listeners hear about it only after the bridge's Synchronize call returns.
  */
 using System;
-using VcrApp.Code.Abstracts;
-using VcrApp.Code.Controllers.ServiceControllers.SynchronizationController.Context;
 using VcrApp.Code.Models;
-using VcrApp.Code.Services.Synchronization;
 using VcrApp.Entities.SystemEntities;
-using VcrUtilsLib.Helpers.Collections;
 using PRIDALOR.PRIDALOR.Helpers;
 
 namespace VcrApp.Code.Controllers.ServiceControllers.SynchronizationController

@@ -1,8 +1,6 @@
 using VcrApp.Entities.ServiceEntities;
 using System.Collections.ObjectModel;
 using VcrApp.UC.ReportEditor.Condition;
-using VcrApp.Code.Controllers.ContentController.InformationFillers;
-using VcrApp.Code.Controllers.ContentController;
 
 namespace VcrApp.UC.ReportEditor.Condition.RefreshingStrategies
 {

@@ -1,8 +1,6 @@
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController;
 using VcrApp.Code.Controllers.ServiceControllers.SynchronizationController;
 using VcrApp.Code.Models;
-using VcrApp.Code.Models.ModelExceptions;
-using VcrApp.Code.Models.UpdateController;
 using VcrLocalization.Localization;
 using VcrUtilsLib.Helpers.Calculation;
 using PRIDALOR.PRIDALOR;

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Linq;
+using VcrUtilsLib.Comparers;
+using Xunit;
+
+namespace VcrApp.Tests.Libraries
+{
+    public class AlphanumComparatorTests
+    {
+        [Fact]
+        public void OrdersNumbersInsideNamesByValue()
+        {
+            var names = new List<string> { "img10.jpg", "img2.jpg", "img1.jpg" };
+            var sorted = names.OrderBy(x => x, new AlphanumComparator()).ToList();
+            Assert.Equal(new[] { "img1.jpg", "img2.jpg", "img10.jpg" }, sorted);
+        }
+    }
+}
