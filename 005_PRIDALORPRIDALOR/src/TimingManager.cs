@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Threading;
 using PRIDALOR.PRIDALOR.Events;
 
 namespace PRIDALOR.PRIDALOR
@@ -23,11 +24,21 @@ namespace PRIDALOR.PRIDALOR
 
         public void StartAction()
         {
-
+            lock (_stopwatches)
+            {
+                _stopwatches[Thread.CurrentThread.ManagedThreadId] = Stopwatch.StartNew();
+            }
         }
 
         public void ReportAction(string name)
         {
+            Stopwatch stopwatch;
+            lock (_stopwatches)
+            {
+                if (!_stopwatches.TryGetValue(Thread.CurrentThread.ManagedThreadId, out stopwatch))
+                    return;
+            }
+            SendTiming(name, stopwatch.Elapsed);
         }
     }
 }

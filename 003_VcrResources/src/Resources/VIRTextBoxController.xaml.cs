@@ -7,7 +7,7 @@ using System.Windows.Controls;
 
 namespace VcrResources.Resources
 {
-    public class VIRTextBoxController : ResourceDictionary
+    public partial class VIRTextBoxController : ResourceDictionary
     {
         #region private routed event handlers
 

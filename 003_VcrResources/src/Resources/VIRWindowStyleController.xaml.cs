@@ -17,7 +17,7 @@ using System.Windows.Shapes;
 
 namespace VcrResources.Resources
 {
-    public class VIRWindowStyleController : ResourceDictionary
+    public partial class VIRWindowStyleController : ResourceDictionary
     {
         /// <summary>
         /// Static, so once creating the input panel configuration has failed, every later load in
