@@ -13,7 +13,7 @@ using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
-using VcrApp.UC.DefaultSelectionStrategiesProvider;
+using static VcrApp.UC.DefaultSelectionStrategiesProvider;
 using VcrUtilsLib.Helpers;
 using VcrUtilsLib.Helpers.Optimization;
 using VcrUtilsLib.LogsController;

@@ -19,6 +19,7 @@ namespace VcrApp.Windows
     using VcrApp.UC.ReportEditor;
 
     using VcrLocalization;
+    using Localization = VcrLocalization.Localization;
 
     using VcrUtilsLib.Comparers;
     using VcrUtilsLib.Helpers.Optimization;

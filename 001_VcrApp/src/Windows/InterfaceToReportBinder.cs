@@ -92,7 +92,7 @@ namespace VcrApp.Windows {
         private void BindAdditionalInfo(ReportEditor editor, Entities.ReportEntities.VehicleInspectionReport Observer) {
             MainInformationElementsDictionary[editor.Description.textBox_Description].SetPrimaries(Observer, reportType.GetProperty("Description"));
             MainInformationElementsDictionary[editor.AdditionalComments.textBox_AdditionalComments].SetPrimaries(Observer, reportType.GetProperty("AdditionalComments"));
-            MainInformationElementsDictionary[editor.ListingOptions.vehicle_listing_categories_openlane].SetPrimaries(Observer.ListingOption, listingOptionsType.GetProperty("ListingCategory"));
+            MainInformationElementsDictionary[editor.ListingOptions.vehicle_listing_categories_evnerex].SetPrimaries(Observer.ListingOption, listingOptionsType.GetProperty("ListingCategory"));
         }
         private void BindCondition(ReportEditor editor, Entities.ReportEntities.VehicleInspectionReport Observer) {
             Type vehicleCondition = Observer.VehicleCondition.GetType();

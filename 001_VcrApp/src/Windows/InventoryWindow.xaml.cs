@@ -41,13 +41,13 @@ namespace VcrApp.Windows {
             Action action = () =>
             {
                 var online = !ServiceController.OnlineStatusController.OfflineMode;
-                InventoryController.RefreshAcceptButtonEnablement();
+                ContentController.InventoryController.RefreshAcceptButtonEnablement();
                                                StatusBlock.Content = online
                                                    ? LocalizationController.Translate(LocalizedContentConfig
                                                        .InventoryOnlineStatus)
                                                    : LocalizationController.Translate(LocalizedContentConfig
                                                        .InventoryOfflineStatus);
-                                               InventoryController.RefreshStatuses();
+                                               ContentController.InventoryController.RefreshStatuses();
 
             };
             Dispatcher.Invoke(action);
@@ -86,7 +86,7 @@ namespace VcrApp.Windows {
         private void Window_Closed(object sender, EventArgs e)
         {
             OnlineModelAdapter.Cancel();
-            ReportsController.Close();
+            ContentController.ReportsController.Close();
             CommandsExecutor.Instance.ExecuteByOwner(ContentController.MainModel);
             ServiceController.CloseAll();
         }

@@ -16,6 +16,7 @@ using VcrApp.Windows.ServiceWindows;
 using Application = System.Windows.Forms.Application;
 using VcrLocalization.Localization;
 using VcrUtilsLib;
+using LogsController = VcrUtilsLib.LogsController;
 
 namespace VcrApp.Code.Auto_Update
 {

@@ -34,7 +34,7 @@ namespace VcrApp.Code.Helpers
                 WriteFile(imgVideo, imgPath);
 
                 //вытащили наполнение отчета для пути
-                VehicleInspectionReport reportData = ReportsController.CurrentReport;
+                VehicleInspectionReport reportData = ContentController.ReportsController.CurrentReport;
 
                 string imageName = ImagesHelper.CreateRandomName(reportData.Vehicle.vehicle_id);
 
@@ -47,7 +47,7 @@ namespace VcrApp.Code.Helpers
                 if (collection != imageUploader.ResponsiveImagesContainer.Images)
                     imageUploader.AddToBuffer(imageItem);
                 collection.Add(imageItem);
-                ReportsController.SetDirty();
+                ContentController.ReportsController.SetDirty();
             }
             catch (Exception exception)
             {

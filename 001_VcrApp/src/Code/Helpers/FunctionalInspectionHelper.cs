@@ -14,19 +14,19 @@ namespace VcrApp.Code.Helpers
     {
 		public static void Remove()
 		{
-			FunctionalInspectionUiElement functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
+			UC_FunctionalInspection functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
 			functionalInspectionUiElement.RemoveRow();
 		}
 
         public static void InsertEmptyAfter()
         {
-            FunctionalInspectionUiElement functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
+            UC_FunctionalInspection functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
             functionalInspectionUiElement.InsertEmptyAfter();
         }
 
         public static void SetImageOpen()
         {
-            FunctionalInspectionUiElement functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
+            UC_FunctionalInspection functionalInspectionUiElement = WindowsController.ReportEditor.Condition.FunctionalInspection;
             var SelectedItem = functionalInspectionUiElement.FunctionalInspectionsDataGrid.SelectedItem;
             var FunctionalInspectionImageWindow = new FunctionalInspectionImageWindowBridge(SelectedItem);
             FunctionalInspectionImageWindow.Open();

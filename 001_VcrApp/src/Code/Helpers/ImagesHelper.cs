@@ -14,6 +14,7 @@ using VcrApp.Entities.ReportEntities;
 using VcrApp.UC.Panels;
 using VcrApp.UC.ReportEditor.Condition;
 using VcrUtilsLib;
+using LogsController = VcrUtilsLib.LogsController;
 using VcrUtilsLib.Helpers.IO;
 using VcrUtilsLib.Helpers.Optimization;
 using Image = System.Windows.Media.Imaging.BitmapImage;
@@ -61,7 +62,7 @@ namespace VcrApp.Code.Helpers
 
         public static ImagePreviewItem CreateImagePreviewItem(string source, ResponsiveImagesContainer container)
         {
-            var vehicle_id = ReportsController.CurrentReport.Vehicle.vehicle_id;
+            var vehicle_id = ContentController.ReportsController.CurrentReport.Vehicle.vehicle_id;
             var name = CreateRandomName(vehicle_id);
             if (!File.Exists(name))
                 File.Copy(source, name);
@@ -100,7 +101,7 @@ namespace VcrApp.Code.Helpers
 
         public static void RemoveEntriesInTemplates(ImagePreviewItem obj)
         {
-            var report = ReportsController.CurrentReport;
+            var report = ContentController.ReportsController.CurrentReport;
             foreach (var template in report.VehicleCondition.ConditionTemplates.ToArray())
             {
                 var images = template.ImagesEntries;

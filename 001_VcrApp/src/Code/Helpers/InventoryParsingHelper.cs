@@ -12,6 +12,7 @@ using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ReportEntities;
+using ReportEntities = VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
 using VcrApp.Serializers;
 using PRIDALOR.PRIDALOR.Helpers;

@@ -16,7 +16,7 @@ using VcrUtilsLib.Helpers.Calculation;
 
 namespace VcrApp.Code.Helpers
 {
-    public class ObnelioSqliteHelper
+    public static class ObnelioSqliteHelper
     {
         private static Type reflectionExporterType = typeof(MigrationReflectionTypesExporter);
         private static Type reflectionImporterType = typeof(MigrationReflectionTypesImporter);
@@ -55,13 +55,13 @@ namespace VcrApp.Code.Helpers
             }
         }
 
-        public static void DropDatabaseTables(SQLiteConnection connection)
+        public static void DropDatabaseTables(this SQLiteConnection connection)
         {
             var tables = getTables(connection);
             dropTables(tables, connection);
         }
 
-        public static void CreateDatabaseStructure(SQLiteConnection connection, string structureCode)
+        public static void CreateDatabaseStructure(this SQLiteConnection connection, string structureCode)
         {
             connection.Open();
 
@@ -91,7 +91,7 @@ namespace VcrApp.Code.Helpers
             return "\"" + name.Replace("\"", "\"\"") + "\"";
         }
 
-        public static Dictionary<string, List<Dictionary<string, object>>> ExtractDatabaseToJson(SQLiteConnection connection)
+        public static Dictionary<string, List<Dictionary<string, object>>> ExtractDatabaseToJson(this SQLiteConnection connection)
         {
             var dictionary = new Dictionary<string, List<Dictionary<string, object>>>();
             var tables = getTables(connection);
@@ -104,7 +104,7 @@ namespace VcrApp.Code.Helpers
             return dictionary;
         }
 
-        public static void InjectJsonToDatabase(SQLiteConnection connection, Dictionary<string,List<Dictionary<string, object>>> data)
+        public static void InjectJsonToDatabase(this SQLiteConnection connection, Dictionary<string,List<Dictionary<string, object>>> data)
         {
             var tables = getTables(connection);
             foreach (var table in tables)

@@ -52,7 +52,7 @@ namespace VcrApp.Code.Models
                     new Action(
                         delegate
                         {
-							ConflictsResolvingController.UnlockAll();
+							ContentController.ConflictsResolvingController.UnlockAll();
                             _currentReportsUpdatingProcessWindow.Close();
                         }));
             }
@@ -176,34 +176,34 @@ namespace VcrApp.Code.Models
         }
         private static void ReportsUploadingProgressChanging(object sender, ProgressChangedEventArgsEx progressChangedEventArgsEx)
         {
-            InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_CommitOfReportNumber) + " '" + progressChangedEventArgsEx.Message + "' " + LocalizationController.Translate(LocalizedContentConfig.Message_IsDoneSuccefully));
-            InventoryController.RefreshDisplayedList(InventoryController.InventoryView.CurrentSortingProperty);
+            ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_CommitOfReportNumber) + " '" + progressChangedEventArgsEx.Message + "' " + LocalizationController.Translate(LocalizedContentConfig.Message_IsDoneSuccefully));
+            ContentController.InventoryController.RefreshDisplayedList(ContentController.InventoryController.InventoryView.CurrentSortingProperty);
         }
         private static void ReportsUploadingProgressChangingStarted(object sender, ProgressChangedEventArgsEx progressChangedEventArgsEx)
         {
-            InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_CommitOfReportNumber) + " '" + progressChangedEventArgsEx.Message + "' " + LocalizationController.Translate(LocalizedContentConfig.Message_IsStarted));
+            ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_CommitOfReportNumber) + " '" + progressChangedEventArgsEx.Message + "' " + LocalizationController.Translate(LocalizedContentConfig.Message_IsStarted));
         }
         private static void ErrorOccured(object sender, ErrorEventArgs errorEventArgs)
         {
-            InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Title_Error) + ": '" + errorEventArgs.GetException().Message);
+            ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Title_Error) + ": '" + errorEventArgs.GetException().Message);
         }
         private static void ReportsUploaded(object sender, ProgressChangedEventArgsEx progressChangedEventArgsEx)
         {
-			ConflictsResolvingController.UnlockAll();
-            InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_ReportsUpdateSuccefully));
+			ContentController.ConflictsResolvingController.UnlockAll();
+            ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.Message_ReportsUpdateSuccefully));
             List<Exception> exceptionList = strategy.GetExceptions();
 
             if (exceptionList.Count > 0)
             {
-                InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.ErrorsOccured));
+                ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.ErrorsOccured));
                 foreach (Exception ex in exceptionList)
                 {
-                    InventoryController.ToLog(LocalizationController.Translate(ex.Message));
+                    ContentController.InventoryController.ToLog(LocalizationController.Translate(ex.Message));
                 }
-				InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.ForMoreInformation));
+				ContentController.InventoryController.ToLog(LocalizationController.Translate(LocalizedContentConfig.ForMoreInformation));
             }
-			InventoryController.EnableAccept();
-			InventoryController.RefreshAcceptButtonEnablement();
+			ContentController.InventoryController.EnableAccept();
+			ContentController.InventoryController.RefreshAcceptButtonEnablement();
 
             VcrApp.Code.Controllers.WindowsController.InventoryWindow.ReportsUploadingPanel.Dispatcher.Invoke(new Action(() =>
                 {
@@ -212,8 +212,8 @@ namespace VcrApp.Code.Models
         }
 		private static void ReportsUploadingStarted(object sender, EventArgs eventArgs)
 		{
-			InventoryController.DisableAccept();
-			InventoryController.RefreshAcceptButtonEnablement();
+			ContentController.InventoryController.DisableAccept();
+			ContentController.InventoryController.RefreshAcceptButtonEnablement();
 		}
     }
 }

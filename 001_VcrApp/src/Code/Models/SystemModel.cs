@@ -5,6 +5,7 @@ using VcrUtilsLib.LogsController;
 using VcrUtilsLib.Helpers.Calculation;
 using VcrUtilsLib.Helpers.IO;
 using VcrApp.Code.Configs;
+using JsonKeys = VcrApp.Code.Configs.JsonKeys;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Proxies;
 using VcrApp.Entities.SystemEntities;

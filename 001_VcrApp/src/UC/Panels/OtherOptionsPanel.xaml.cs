@@ -51,7 +51,7 @@ namespace VcrApp.UC.Panels {
         /// Binds the maximum width of the panel to the orientation of the editor's options <see cref="WatermarkedTextBox"/> wrap panel
         /// </summary>
         /// <param name="reportEditor"></param>
-        public void CreateWidthBinding(ReportEditor reportEditor) {
+        public void CreateWidthBinding(Windows.ReportEditor reportEditor) {
             var widthBinding = new System.Windows.Data.Binding("Orientation") {
                 Source = reportEditor.Options.WrapPanel,
                 Converter = new OrientationToMaxWidthConverter()

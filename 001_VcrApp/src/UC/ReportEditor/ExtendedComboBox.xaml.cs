@@ -6,6 +6,7 @@ using VcrApp.Code.Containers;
 using VcrApp.Code.Models;
 using VcrApp.Entities.ServiceEntities;
 using VcrApp.UC.ReportEditor.Condition;
+using VcrApp.Code.Controllers;
 using VcrApp.UC.UiElementsStrategies.CalculationStrategies;
 using VcrApp.UC.UiElementsStrategies.NotificationStrategies;
 using VcrUtilsLib.Helpers.IO;
@@ -32,9 +33,9 @@ namespace VcrApp.UC.ReportEditor
 
         public void AddToBinder()
         {
-            ReportsController.Binder.AddObject(this);
+            ContentController.ReportsController.Binder.AddObject(this);
 
-            ElementStrategiesContainer strategies = ReportsController.Binder.GetStrategiesContainer(this);
+            ElementStrategiesContainer strategies = ContentController.ReportsController.Binder.GetStrategiesContainer(this);
             strategies.CalculatingStrategy = CalculatingStrategiesProvider.LookUpIdCalculatingStrategy;
             strategies.NotificationStrategy = NotificationStrategiesProvider.StringNotificationStrategy;
         }
@@ -53,7 +54,7 @@ namespace VcrApp.UC.ReportEditor
 
         public void SetCalculatingStrategy(ICalculatingStrategy strategy)
         {
-            ElementStrategiesContainer strategies = ReportsController.Binder.GetStrategiesContainer(this);
+            ElementStrategiesContainer strategies = ContentController.ReportsController.Binder.GetStrategiesContainer(this);
             strategies.CalculatingStrategy = strategy;
         }
 
@@ -63,13 +64,13 @@ namespace VcrApp.UC.ReportEditor
 
         public void Notify(ElementBindingObject notificationContainer)
         {
-            ElementStrategiesContainer strategies = ReportsController.Binder.GetStrategiesContainer(this);
+            ElementStrategiesContainer strategies = ContentController.ReportsController.Binder.GetStrategiesContainer(this);
             strategies.NotificationStrategy.Notify(this, notificationContainer);
         }
 
         public void SetNotificationStrategy(INotificationStrategy strategy)
         {
-            ElementStrategiesContainer strategies = ReportsController.Binder.GetStrategiesContainer(this);
+            ElementStrategiesContainer strategies = ContentController.ReportsController.Binder.GetStrategiesContainer(this);
             strategies.NotificationStrategy = strategy;
         }
 
@@ -92,7 +93,7 @@ namespace VcrApp.UC.ReportEditor
 
         public void CalcValue(TransactionObject<VcrApp.Entities.ServiceEntities.ServiceContext> transaction, object val, Dictionary<object, ElementBindingObject> _mainInformationElementsDictionary)
         {
-            ElementStrategiesContainer strategies = ReportsController.Binder.GetStrategiesContainer(this);
+            ElementStrategiesContainer strategies = ContentController.ReportsController.Binder.GetStrategiesContainer(this);
 
             string stringValue = strategies.CalculatingStrategy.CalcValue(transaction, this, val);
 
@@ -143,6 +144,18 @@ namespace VcrApp.UC.ReportEditor
         #endregion |   Interactions with view   |
 
         #region |   Default   |
+
+        public bool IsEditable
+        {
+            get
+            {
+                return comboBox1.IsEditable;
+            }
+            set
+            {
+                comboBox1.IsEditable = value;
+            }
+        }
 
         public int DefaultIndex { get; set; }
         public void SelectDefault()

@@ -170,7 +170,7 @@ namespace VcrApp.UC.ReportEditor
         {
             #region Check vin
 
-            if (vin.Text.Length < 17)
+            if (this.vin.Text.Length < 17)
             {
                 ServiceDialogsController.Message(LocalizationController.Translate(LocalizedContentConfig.Title_Warning),
                     LocalizationController.Translate(LocalizedContentConfig.Message_ShortVin));

@@ -149,7 +149,7 @@ namespace VcrApp.UC.ReportEditor
             {
                 CheckBox chb = (CheckBox)e.OriginalSource;
                 CheckedItems.Add(totalList.FirstOrDefault(x => x.lookup_name == Convert.ToString(chb.Tag)));
-                ReportsController.SetDirty();
+                ContentController.ReportsController.SetDirty();
             }
             catch (Exception ex)
             {
@@ -165,7 +165,7 @@ namespace VcrApp.UC.ReportEditor
             {
                 var itemToRemove = CheckedItems.FirstOrDefault(x => x.lookup_name == Convert.ToString(((CheckBox)e.OriginalSource).Tag));
                 CheckedItems.Remove(itemToRemove);
-                ReportsController.SetDirty();
+                ContentController.ReportsController.SetDirty();
             }
             catch (Exception ex)
             {
@@ -242,7 +242,7 @@ namespace VcrApp.UC.ReportEditor
             {
                 Name = optionLookUp.lookup_name,
                 Value = optionLookUp.id,
-                ReportId = ReportsController.CurrentReport.Id
+                ReportId = ContentController.ReportsController.CurrentReport.Id
             };
             return vi;
         }

@@ -103,6 +103,16 @@ namespace VcrApp.UC.ReportEditor
             ReportKeysHelper.InsertEmptyAfter();
         }
 
+        private void RemoveButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ReportKeysHelper.Remove();
+        }
+
+        private void ImagesButton_OnClick(object sender, RoutedEventArgs e)
+        {
+            ReportKeysHelper.SetImageOpen();
+        }
+
         #endregion
     }
 }

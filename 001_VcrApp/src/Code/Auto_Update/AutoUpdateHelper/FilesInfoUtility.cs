@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using VcrUtilsLib;
+using LogsController = VcrUtilsLib.LogsController;
 
 namespace VcrApp.Code.Auto_Update.AutoUpdateHelper
 {

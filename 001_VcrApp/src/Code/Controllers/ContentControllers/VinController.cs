@@ -4,6 +4,7 @@ using System.Linq;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Configs;
+using JsonKeys = VcrApp.Code.Configs.JsonKeys;
 using PRIDALOR.PRIDALOR.Helpers;
 using PRIDALOR.PRIDALOR.Objects.VIN;
 

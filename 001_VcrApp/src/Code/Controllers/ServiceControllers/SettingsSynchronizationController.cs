@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using VcrApp.Code.Configs;
+using JsonKeys = VcrApp.Code.Configs.JsonKeys;
 using VcrApp.Code.Controllers.ServiceControllers;
 using VcrApp.Code.Helpers;
 using VcrApp.Code.Models;

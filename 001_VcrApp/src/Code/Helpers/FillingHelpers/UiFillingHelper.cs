@@ -7,7 +7,7 @@ namespace VcrApp.Code.Helpers.FillingHelpers
     using System.Reflection;
     using System.Windows.Controls;
     using System.Windows.Threading;
-    using Controllers.ContentController;
+    using Controllers;
     using Entities.ReportEntities;
     using Entities.ServiceEntities;
     using global::VcrApp.Code.Containers;
@@ -44,7 +44,7 @@ namespace VcrApp.Code.Helpers.FillingHelpers
         private static void saveInCache(IResponsiveUIElement element, long masterId)
         {
             InterfaceToReportBinder binder =
-                ReportsController.Binder;
+                ContentController.ReportsController.Binder;
             ObservableCollection<ILookUp> items =
                 binder.MainInformationElementsDictionary[element].ItemsList;
             _cacheContainerStorage.SaveValues(element, masterId, items);
@@ -62,7 +62,7 @@ namespace VcrApp.Code.Helpers.FillingHelpers
         public static void FillUiBuffers()
         {
             InterfaceToReportBinder binder =
-                ReportsController.Binder;
+                ContentController.ReportsController.Binder;
             Dictionary<object, ElementBindingObject> dictionary =
                 binder.MainInformationElementsDictionary;
             var transaction = new TransactionObject<ServiceContext>(ServiceContext.Open());
@@ -80,9 +80,9 @@ namespace VcrApp.Code.Helpers.FillingHelpers
             if (element.Dependency != null)
             {
                 object instance =
-                    ReportsController.Binder.MainInformationElementsDictionary[element.Dependency].Instance;
+                    ContentController.ReportsController.Binder.MainInformationElementsDictionary[element.Dependency].Instance;
                 PropertyInfo property =
-                    ReportsController.Binder.MainInformationElementsDictionary[element.Dependency].Property;
+                    ContentController.ReportsController.Binder.MainInformationElementsDictionary[element.Dependency].Property;
                 var parentValue = Convert.ToInt64(property.GetValue(instance, null));
                 masterId = parentValue;
             }
@@ -99,7 +99,7 @@ namespace VcrApp.Code.Helpers.FillingHelpers
                                        TransactionObject<ServiceContext> transaction)
         {
             InterfaceToReportBinder binder =
-                ReportsController.Binder;
+                ContentController.ReportsController.Binder;
             var fillableElement = element as IResponsiveUIElement;
             if (fillableElement != null)
             {
@@ -122,7 +122,7 @@ namespace VcrApp.Code.Helpers.FillingHelpers
         public static void FillUiControls()
         {
             InterfaceToReportBinder binder =
-                ReportsController.Binder;
+                ContentController.ReportsController.Binder;
             Dictionary<object, ElementBindingObject> dictionary =
                 binder.MainInformationElementsDictionary;
             foreach (

@@ -5,7 +5,6 @@ namespace VcrApp.Code.Helpers.OptimisationHelpers
     using System.Windows.Controls;
     using Entities.ServiceEntities;
     using global::VcrApp.Code.Controllers;
-    using global::VcrApp.Code.Controllers.ContentController;
     using global::VcrApp.UC;
     using global::VcrApp.UC.ReportEditor.Condition;
     using global::VcrApp.Windows;
@@ -40,7 +39,7 @@ namespace VcrApp.Code.Helpers.OptimisationHelpers
             lookUps.Add(lookUp);
 
             var strategy =
-                ReportsController.Binder.MainInformationElementsDictionary[fillableElement].StrategiesContainer.
+                ContentController.ReportsController.Binder.MainInformationElementsDictionary[fillableElement].StrategiesContainer.
                     RefreshingStrategy;
             strategy.Refresh(fillableElement, lookUps);
         }
@@ -48,7 +47,7 @@ namespace VcrApp.Code.Helpers.OptimisationHelpers
         private static void FillUse(IResponsiveUIElement fillableElement)
         {
             var strategy =
-                ReportsController.Binder.MainInformationElementsDictionary[fillableElement].StrategiesContainer.
+                ContentController.ReportsController.Binder.MainInformationElementsDictionary[fillableElement].StrategiesContainer.
                     FillingStrategy;
             strategy.RefreshFilling(fillableElement);
         }

@@ -224,7 +224,7 @@ namespace VcrApp.UC.ReportEditor.Condition
 			{
 				try
 				{
-					ConditionInformationPanel.SetFrozen();
+					WindowsController.ReportEditor.Condition.ConditionInformationPanel.SetFrozen();
 					TemplatedClick(DescriptionName);
 				}
 				catch (System.Exception exception)

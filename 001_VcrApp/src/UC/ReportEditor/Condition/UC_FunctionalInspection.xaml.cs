@@ -72,5 +72,15 @@ namespace VcrApp.UC.ReportEditor.Condition
         {
             FunctionalInspectionHelper.InsertEmptyAfter();
         }
+
+        private void RemoveButton_OnClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            FunctionalInspectionHelper.Remove();
+        }
+
+        private void ImagesButton_OnClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            FunctionalInspectionHelper.SetImageOpen();
+        }
     }
 }

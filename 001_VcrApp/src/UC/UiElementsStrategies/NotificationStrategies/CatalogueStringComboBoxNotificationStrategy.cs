@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Controls;
 using VcrApp.UC.ReportEditor.Condition;
+using VcrApp.Code.Controllers;
 using VcrApp.UC.UiElementsStrategies.NotificationStrategies.Adapters;
 using System.Windows.Threading;
 using VcrUtilsLib.Helpers.IO;
@@ -38,7 +39,7 @@ namespace VcrApp.UC.UiElementsStrategies.NotificationStrategies
                     {
                         elementName = element.Name;
                     }));
-                var bind = ReportsController.Binder.GetStrategiesContainer(element);
+                var bind = ContentController.ReportsController.Binder.GetStrategiesContainer(element);
                 result = bind.DefaultSelectionStrategy.GetDefaultText(elementName);
             }
             else

@@ -138,7 +138,8 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
 
         private void removeInactiveVehicles(List<Etag> etags)
         {
-            var removedIds = etags.Select(x => x.vehicle_id).ToArray();
+            var receivedIds = etags.Select(x => x.vehicle_id).ToArray();
+            ContentController.MainModel.CheckDeletedVehicles(receivedIds);
         }
 
         public override VehicleInspectionReport Commit(VehicleInspectionReport report, Dictionary<long, long> conflictedIds)

@@ -1,6 +1,7 @@
 using VcrApp.Entities.ServiceEntities;
 using System.Collections.ObjectModel;
 using VcrApp.UC.ReportEditor.Condition;
+using VcrApp.Code.Controllers;
 
 namespace VcrApp.UC.ReportEditor.Condition.RefreshingStrategies
 {
@@ -8,7 +9,7 @@ namespace VcrApp.UC.ReportEditor.Condition.RefreshingStrategies
 	{
 		public void Refresh(IResponsiveUIElement fillableElement, ObservableCollection<ILookUp> lookUps)
 		{
-			ReportsController.Binder.MainInformationElementsDictionary[fillableElement].ItemsList = lookUps;
+			ContentController.ReportsController.Binder.MainInformationElementsDictionary[fillableElement].ItemsList = lookUps;
 			fillableElement.RefreshFilling();
 		}
 	}

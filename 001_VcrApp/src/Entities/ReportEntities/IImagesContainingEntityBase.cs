@@ -1,0 +1,6 @@
+namespace VcrApp.Entities.ReportEntities
+{
+    public interface IImagesContainingEntityBase
+    {
+    }
+}

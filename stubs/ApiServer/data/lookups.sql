@@ -1,0 +1,2 @@
+CREATE TABLE summary (id INTEGER PRIMARY KEY, hash TEXT);
+INSERT INTO summary (hash) VALUES ('');
