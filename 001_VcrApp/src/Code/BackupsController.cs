@@ -162,7 +162,7 @@ namespace VcrApp.Code
         public static void RollBackInventory(string domain)
         {
             DatabasesController.ClearPools();
-            RollbackDatabase(DatabasesController.GetInventoryDbBackUpDestination(domain), DatabasesController.GetInventoryDbDestination(domain));
+            RollbackDatabase(InventoryBackUpDestination, DatabasesController.GetInventoryDbDestination(domain));
         }
 
         private static void RollbackDatabase(string backUpDestination, string dbDestionation)

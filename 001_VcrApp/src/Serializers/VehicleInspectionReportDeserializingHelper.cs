@@ -211,7 +211,7 @@ namespace VcrApp.Serializers
             }
 
 
-            MainModel.ModifyImagesContainers(report.FunctionalInspections, items, context);
+            MainModel.ModifyImagesContainers<FunctionalInspectionImageEntry, FunctionalInspection, string>(report.FunctionalInspections, items, context);
         }
 
         private static void setReportKeys(VehicleInspectionReport report, VehicleReportRestResponseObject instance, VcrContext context)
@@ -256,7 +256,7 @@ namespace VcrApp.Serializers
 
                 newReportKeys.Add(reportKey);
             }
-            MainModel.ModifyImagesContainers(report.ReportKeys, newReportKeys, context);
+            MainModel.ModifyImagesContainers<ReportKeyImageEntry, ReportKey, string>(report.ReportKeys, newReportKeys, context);
         }
 
         private static void setOptions(VehicleInspectionReport report, VehicleReportRestResponseObject instance, VcrContext context)
@@ -403,7 +403,7 @@ namespace VcrApp.Serializers
             var templates =
                 report.VehicleCondition.ConditionTemplates.Where(x => x.Section.AreEqualInLowCase(section)).ToList();
 
-            MainModel.ModifyImagesContainers(templates, onlineCollection, context);
+            MainModel.ModifyImagesContainers<ConditionTemplateImageEntry, ConditionTemplate, string>(templates, onlineCollection, context);
         }
 
 

@@ -1,8 +1,3 @@
-/*
- * Narrows the visible vehicles to the motorized type chosen in its box and builds the vehicle
- * state choices from what remains, named by the "condition" lookup (the editor's vehicle_state
- * box). FilteredInner binds them.
- */
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +10,10 @@ using VcrApp.Entities.ServiceEntities;
 
 namespace VcrApp.UC
 {
+    /// <summary>
+    /// Narrows the visible vehicles to the chosen motorized type and builds the state choices
+    /// of the title filter from what remains; FilteredInner binds them.
+    /// </summary>
     public class VehicleTypeFilterWrapper : FilterWrapper
     {
         public VehicleTypeFilterWrapper(FilterComboBox comboBox, int index)
@@ -29,14 +28,14 @@ namespace VcrApp.UC
 
         protected override IEnumerable<VehicleProxy> RefreshInner(IEnumerable<VehicleProxy> visibleCollection, TransactionObject<ServiceContext> serviceTransactionObject)
         {
-            long motorizedType = 0;
+            var filter = new MotorizedTypeFilter();
             _comboBox.Dispatcher.Invoke(new Action(
                 () =>
                 {
-                    motorizedType = _comboBox.SelectedId;
+                    filter.Value = _comboBox.SelectedId;
                 })
             );
-            visibleCollection = (motorizedType < 1) ? visibleCollection : visibleCollection.Where(y => y.motorized_type == motorizedType);
+            visibleCollection = filter.Filter(visibleCollection);
             var vehicleStates = new List<LookUpProxy>();
             vehicleStates.AddRange(visibleCollection.Select(x => x.vehicle_state).Distinct().Select(x => new LookUpProxy
             {

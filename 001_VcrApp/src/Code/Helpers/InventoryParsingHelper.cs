@@ -14,6 +14,7 @@ using VcrApp.Code.Models;
 using VcrApp.Entities.ReportEntities;
 using ReportEntities = VcrApp.Entities.ReportEntities;
 using VcrApp.Entities.ServiceEntities;
+using ServiceEntities = VcrApp.Entities.ServiceEntities;
 using VcrApp.Serializers;
 using PRIDALOR.PRIDALOR.Helpers;
 using PRIDALOR.PRIDALOR.Objects.Inventory;

@@ -232,7 +232,7 @@ namespace VcrApp.Code.Models
 				List<VehicleOption> options = new List<VehicleOption>();
 				for (int x = 0; x < ids.Length; x++)
 				{
-					int id = ids[x];
+					long id = ids[x];
 					vcr__main_options option = context.Options.Find(id);
 					if (option != null)
 					{

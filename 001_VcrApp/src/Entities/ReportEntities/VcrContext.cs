@@ -7,6 +7,7 @@ using VcrUtilsLib.Helpers.IO;
 
 namespace VcrApp.Entities.ReportEntities
 {
+    [DbConfigurationType(typeof(SqliteDbConfiguration))]
     public class VcrContext : DbContext
     {
         private VcrContext(SQLiteConnection connection)

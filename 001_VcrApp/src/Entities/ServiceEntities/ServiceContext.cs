@@ -9,6 +9,7 @@ namespace VcrApp.Entities.ServiceEntities
     /// <summary>
     /// The look-ups database of a domain, as the server hands it out. Look-up sets are named as the report editor's controls.
     /// </summary>
+    [DbConfigurationType(typeof(SqliteDbConfiguration))]
     public class ServiceContext : DbContext
     {
         private ServiceContext(SQLiteConnection connection)

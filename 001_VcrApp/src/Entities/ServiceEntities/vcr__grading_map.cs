@@ -12,5 +12,7 @@ namespace VcrApp.Entities.ServiceEntities
         public double grading { get; set; }
         public string condition { get; set; }
         public string description { get; set; }
+        public string color { get; set; }
+        public string highlight_color { get; set; }
     }
 }

@@ -3,13 +3,12 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace VcrApp.Entities.ServiceEntities
 {
-    public class vcr__main_options_groups : ILookUp
+    public class vcr__main_options_groups
     {
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long id { get; set; }
 
-        public long master_id { get; set; }
         public string lookup_name { get; set; }
     }
 }

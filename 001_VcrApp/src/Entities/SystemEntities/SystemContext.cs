@@ -5,6 +5,7 @@ using VcrApp.Code.Controllers;
 
 namespace VcrApp.Entities.SystemEntities
 {
+    [DbConfigurationType(typeof(SqliteDbConfiguration))]
     public class SystemContext : DbContext
     {
         private SystemContext(SQLiteConnection connection)

@@ -14,7 +14,6 @@ namespace VcrApp.Code.Helpers.FillingHelpers
     using global::VcrApp.Code.Helpers.OptimisationHelpers;
     using global::VcrApp.Code.Models;
     using global::VcrApp.UC.ReportEditor.Condition;
-    using global::VcrApp.UC.ReportEditor.Condition.FillingStrategies;
     using global::VcrApp.Windows;
 
     #region UI Controls helper functions containers

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PRIDALOR.PRIDALOR.Session;
+using VcrApp.Code.Configs;
+using VcrApp.Code.Controllers.ContentControllers;
+using VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies;
+using VcrApp.Code.Filters;
+using VcrApp.Entities;
+using Xunit;
+
+namespace VcrApp.Tests.App
+{
+    // Most jobs reach ServiceController (its static members are a WPF App and window), which Mono can't load; these are the
+    // parts of the jobs that run without it.
+    public class JobsInventoryTests
+    {
+        // J16: the filter chain user -> vehicle type (MotorizedTypeFilter, used by VehicleTypeFilterWrapper) -> title -> make
+        // -> model -> trim, each narrowing what the previous one left; a value below 1 lets everything through.
+        [Fact]
+        public void FiltersNarrowVehicleListInChainOrder()
+        {
+            var vehicles = new[]
+            {
+                new VehicleProxy { vehicle_id = 1, user = 1, motorized_type = 1, vehicle_state = 3, make = 10, model = 100, trim = 1000 },
+                new VehicleProxy { vehicle_id = 2, user = 2, motorized_type = 1, vehicle_state = 3, make = 10, model = 100, trim = 1000 },
+                new VehicleProxy { vehicle_id = 3, user = 1, motorized_type = 2, vehicle_state = 3, make = 10, model = 100, trim = 1000 },
+                new VehicleProxy { vehicle_id = 4, user = 1, motorized_type = 1, vehicle_state = 1, make = 10, model = 101, trim = 1001 },
+                new VehicleProxy { vehicle_id = 5, user = 1, motorized_type = 1, vehicle_state = 3, make = 11, model = 110, trim = 1100 },
+            };
+            IFilter[] chain = { new UsersFilter { Value = 1 }, new MotorizedTypeFilter { Value = 1 }, new TitleFilter(), new MakeFilter { Value = 10 }, new ModelFilter(), new TrimFilter() };
+
+            Assert.Equal(new long[] { 1, 4 }, chain.Aggregate((IEnumerable<VehicleProxy>)vehicles, (list, filter) => filter.Filter(list)).Select(x => x.vehicle_id));
+            chain[2].Value = 3;
+            Assert.Equal(new long[] { 1 }, chain.Aggregate((IEnumerable<VehicleProxy>)vehicles, (list, filter) => filter.Filter(list)).Select(x => x.vehicle_id));
+        }
+
+        // J7: an online login reuses a cached session only for the same domain, login and password and only within
+        // LoginCacheActualTimeSeconds; otherwise it signs in again.
+        [Fact]
+        public void LoginCacheGivesSessionOnlyWhileFreshAndForSameCredentials()
+        {
+            var session = ApiSession.Create(1, "d", "l", 5, "token", "uuid", true, "l");
+            LiveLoginSessionCache.SuccefullyLoginCache.Clear();
+            LiveLoginSessionCache.SuccefullyLoginCache.Add(new SuccefullyLoginCache { domain = "d", login = "l", password = "p", signingTime = DateTime.Now.AddSeconds(NetworkingConfig.LoginCacheActualTimeSeconds), SuccefullSession = session });
+            LiveLoginSessionCache.SuccefullyLoginCache.Add(new SuccefullyLoginCache { domain = "old", login = "l", password = "p", signingTime = DateTime.Now.AddSeconds(-1), SuccefullSession = session });
+
+            Assert.Same(session, LiveLoginSessionCache.checkCache("d", "l", "p"));
+            Assert.Same(ApiSession.NullSession, LiveLoginSessionCache.checkCache("d", "l", "other"));
+            Assert.Same(ApiSession.NullSession, LiveLoginSessionCache.checkCache("old", "l", "p"));
+        }
+    }
+}
