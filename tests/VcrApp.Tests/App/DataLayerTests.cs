@@ -3,19 +3,24 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using VcrApp.Code;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers;
 using VcrApp.Code.Helpers;
+using VcrApp.Code.Models;
+using VcrApp.Entities.ReportEntities;
+using VcrApp.Entities.ServiceEntities;
+using VcrApp.Entities.SystemEntities;
 using VcrApp.Serializers;
 using VcrUtilsLib.Helpers.Calculation;
 using Xunit;
 
 namespace VcrApp.Tests.App
 {
-    // The databases' files, DDL, migration and backups through the program's own classes (folders under the test's
-    // output folder, one new domain per test). EF6 builds its model by loading every type of VcrApp.exe, which Mono
-    // can't do for the WPF ones, so what goes through the EF contexts is not reachable here.
+    // The databases' files, DDL, migration and backups and the EF contexts over them, through the program's own classes
+    // (folders under the test's output folder, one new domain per test). The contexts are opened with a domain: without
+    // one they ask ServiceController (a WPF App) for the session's domain, which Mono can't load.
     public class DataLayerTests
     {
         private readonly string _domain = "data" + Guid.NewGuid().ToString("N");
@@ -86,6 +91,104 @@ namespace VcrApp.Tests.App
             BackupsController.CheckBackupsLifetime();
             Assert.False(File.Exists(old));
             Assert.True(File.Exists(fresh));
+        }
+
+        // J8: an offline login finds the user that a live login stored (PassHash = salted hash of the password) only
+        // with the same password.
+        [Fact]
+        public void OfflineLoginChecksPasswordAgainstStoredSaltedHash()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var model = new SystemModel();
+            model.AddUser(new UserInformation { user = DateTime.Now.Ticks, Domain = _domain, Login = "clerk", PassHash = CryptographyHelper.Encrypt("secret"), SiteId = 3 });
+
+            Assert.Equal(3, model.CheckLogin(_domain, "clerk", "secret").SiteId);
+            Assert.Null(model.CheckLogin(_domain, "clerk", "Secret"));
+        }
+
+        // J28's storage: a report of an inventory vehicle with a condition (with an image), tires and a key (with the
+        // same image) is saved as MainModel saves the editor's report and read back whole as the editor loads it.
+        [Fact]
+        public void ReportWithConditionTiresKeysAndImagesIsSavedAndReadBack()
+        {
+            createInventory("").Dispose();
+            var model = new MainModel();
+            var report = new VehicleInspectionReport { Id = Guid.NewGuid().ToString() };
+            using (var context = VcrContext.Open(_domain))
+            {
+                context.Vehicles.Add(new Vehicle { vehicle_id = 7 }); // as VehicleSerializer stores a synchronised vehicle
+                context.SaveChanges();
+                report.Vehicle = model.GetVehicleAsPartOfTransaction(context, 7);
+            }
+            VehicleInspectionReport.AttachParameters(report);
+            var image = new ImageEntry { LocalId = "41", vehicle_id = 7, VehicleId = report.Vehicle.id };
+            report.Vehicle.ImageEntries.Add(image);
+            var template = new ConditionTemplate { Section = "exterior", Description = "hood", Condition = "dented", Severity = "minor" };
+            template.ImagesEntries.Add(new ConditionTemplateImageEntry { Owner = template, ImageEntry = image });
+            report.VehicleCondition.ConditionTemplates.Add(template);
+            report.VehicleCondition.Tires.Add(new Tire { Description = "left front", Tread = "5/32" });
+            report.VehicleCondition.Tires.Add(new Tire { Description = "spare", Tread = "n/a" });
+            var key = ReportKey.GetNew();
+            key.ImagesEntries.Add(new ReportKeyImageEntry { Owner = key, ImageEntry = image });
+            report.ReportKeys.Add(key);
+            using (var context = VcrContext.Open(_domain)) // the public overload opens the session's context (ServiceController)
+                typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, new object[] { report, context });
+
+            using (var context = VcrContext.Open(_domain))
+            {
+                var loaded = model.LoadReportAsPartOfTransaction(context, x => x.Id == report.Id);
+                Assert.Equal(report.Id, loaded.Vehicle.ReportId);
+                Assert.Equal(image.Id, loaded.Vehicle.ImageEntries.Single().Id);
+                Assert.Equal("dented", loaded.VehicleCondition.ConditionTemplates.Single().Condition);
+                Assert.Equal(image.Id, loaded.VehicleCondition.ConditionTemplates.Single().ImagesEntries.Single().ImageEntry.Id);
+                Assert.Equal(new[] { "5/32", "n/a" }, loaded.VehicleCondition.Tires.OrderBy(x => x.Id).Select(x => x.Tread));
+                Assert.Equal(image.Id, loaded.ReportKeys.Single().ImagesEntries.Single().ImageEntry.Id);
+                report = loaded;
+            }
+            // EXPLORE: saved again after editing
+            report.VehicleCondition.ConditionTemplates.Single().Condition = "broken";
+            report.VehicleCondition.Tires.RemoveAll(x => x.Description == "spare");
+            report.VehicleCondition.Tires.Single().Tread = "4/32";
+            report.ReportKeys.Single().ImagesEntries.Clear();
+            var template2 = new ConditionTemplate { Section = "interior", Description = "seat", Condition = "torn", Severity = "minor" };
+            template2.ImagesEntries.Add(new ConditionTemplateImageEntry { Owner = template2, ImageEntry = report.Vehicle.ImageEntries.Single() });
+            report.VehicleCondition.ConditionTemplates.Add(template2);
+            using (var context = VcrContext.Open(_domain))
+                typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, new object[] { report, context });
+            using (var context = VcrContext.Open(_domain))
+            {
+                var loaded = model.LoadReportAsPartOfTransaction(context, x => x.Id == report.Id);
+                Assert.Equal(new[] { "broken", "torn" }, loaded.VehicleCondition.ConditionTemplates.Select(x => x.Condition).OrderBy(x => x));
+                Assert.Equal(2, loaded.VehicleCondition.ConditionTemplates.Count(x => x.ImagesEntries.Count == 1));
+                Assert.Equal(new[] { "4/32" }, loaded.VehicleCondition.Tires.Select(x => x.Tread));
+                Assert.Empty(loaded.ReportKeys.Single().ImagesEntries);
+                Assert.True(loaded.Vehicle.IsEdited);
+            }
+        }
+
+        // J19: the look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
+        // folder, gives the report editor its options by group and option templates (UC_Options), the models of a make
+        // and a make's name (ServiceModel, as the editor's combo boxes).
+        [Fact]
+        public void LookUpsFileGivesEditorOptionsTemplatesAndLookUps()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "ApiServer", "data"))) dir = dir.Parent;
+            using (var connection = DatabasesController.CreateServiceDbConnection(_domain))
+            using (var command = new SQLiteCommand(File.ReadAllText(Path.Combine(dir.FullName, "stubs", "ApiServer", "data", "lookups.sql")), connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+
+            var model = new ServiceModel();
+            using (var context = ServiceContext.Open(_domain))
+            {
+                Assert.Equal("Safety", context.Options.Include("master").Single(x => x.lookup_name == "ABS").GroupName);
+                Assert.Equal(new[] { "Base comfort", "Fully loaded" }, context.vcr__templates.Where(x => x.template_type == "options").Select(x => x.template_name));
+                Assert.Equal(new[] { "ACCORD", "CIVIC" }, model.GetLookUpsCollectionAsPartOfTransaction(context, "model", 2).Select(x => x.lookup_name));
+                Assert.Equal("TOYOTA", model.GetLookUpValueAsPartOfTransaction(context, "make", 3));
+            }
         }
     }
 }
