@@ -66,6 +66,7 @@ namespace VcrApp.Tests.App
             Assert.Equal(CryptographyHelper.CalculateSha1ToString(DataLayerConfigs.GetInventoryDDL()),
                 DatabasesController.GetConfigurationValue(Constants.DatabaseVersionKey, connection));
             Assert.Equal(new long[] { 11 }, vehicleIds());
+            DataMigrationTool.InventoryMigration(_domain); // the DDL's hash is now current: no second backup and rebuild
             Assert.Single(BackupsController.GetBackupList(_domain), x => x.PathToBackUp.EndsWith(".db"));
         }
 
@@ -107,13 +108,20 @@ namespace VcrApp.Tests.App
         }
 
         // J28's storage: a report of an inventory vehicle with a condition (with an image), tires and a key (with the
-        // same image) is saved as MainModel saves the editor's report and read back whole as the editor loads it.
+        // same image) is saved as MainModel saves the editor's report, read back whole as the editor loads it, then saved
+        // again after editing (the branch for a stored report): changed, removed and added parts are stored.
         [Fact]
         public void ReportWithConditionTiresKeysAndImagesIsSavedAndReadBack()
         {
             createInventory("").Dispose();
             var model = new MainModel();
             var report = new VehicleInspectionReport { Id = Guid.NewGuid().ToString() };
+            var save = typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance); // the public one opens the session's context (ServiceController)
+            Func<VehicleInspectionReport, VehicleInspectionReport> storeAndLoad = r =>
+            {
+                using (var context = VcrContext.Open(_domain)) save.Invoke(model, new object[] { r, context });
+                using (var context = VcrContext.Open(_domain)) return model.LoadReportAsPartOfTransaction(context, x => x.Id == r.Id);
+            };
             using (var context = VcrContext.Open(_domain))
             {
                 context.Vehicles.Add(new Vehicle { vehicle_id = 7 }); // as VehicleSerializer stores a synchronised vehicle
@@ -131,39 +139,28 @@ namespace VcrApp.Tests.App
             var key = ReportKey.GetNew();
             key.ImagesEntries.Add(new ReportKeyImageEntry { Owner = key, ImageEntry = image });
             report.ReportKeys.Add(key);
-            using (var context = VcrContext.Open(_domain)) // the public overload opens the session's context (ServiceController)
-                typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, new object[] { report, context });
 
-            using (var context = VcrContext.Open(_domain))
-            {
-                var loaded = model.LoadReportAsPartOfTransaction(context, x => x.Id == report.Id);
-                Assert.Equal(report.Id, loaded.Vehicle.ReportId);
-                Assert.Equal(image.Id, loaded.Vehicle.ImageEntries.Single().Id);
-                Assert.Equal("dented", loaded.VehicleCondition.ConditionTemplates.Single().Condition);
-                Assert.Equal(image.Id, loaded.VehicleCondition.ConditionTemplates.Single().ImagesEntries.Single().ImageEntry.Id);
-                Assert.Equal(new[] { "5/32", "n/a" }, loaded.VehicleCondition.Tires.OrderBy(x => x.Id).Select(x => x.Tread));
-                Assert.Equal(image.Id, loaded.ReportKeys.Single().ImagesEntries.Single().ImageEntry.Id);
-                report = loaded;
-            }
-            // EXPLORE: saved again after editing
-            report.VehicleCondition.ConditionTemplates.Single().Condition = "broken";
-            report.VehicleCondition.Tires.RemoveAll(x => x.Description == "spare");
-            report.VehicleCondition.Tires.Single().Tread = "4/32";
-            report.ReportKeys.Single().ImagesEntries.Clear();
-            var template2 = new ConditionTemplate { Section = "interior", Description = "seat", Condition = "torn", Severity = "minor" };
-            template2.ImagesEntries.Add(new ConditionTemplateImageEntry { Owner = template2, ImageEntry = report.Vehicle.ImageEntries.Single() });
-            report.VehicleCondition.ConditionTemplates.Add(template2);
-            using (var context = VcrContext.Open(_domain))
-                typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(model, new object[] { report, context });
-            using (var context = VcrContext.Open(_domain))
-            {
-                var loaded = model.LoadReportAsPartOfTransaction(context, x => x.Id == report.Id);
-                Assert.Equal(new[] { "broken", "torn" }, loaded.VehicleCondition.ConditionTemplates.Select(x => x.Condition).OrderBy(x => x));
-                Assert.Equal(2, loaded.VehicleCondition.ConditionTemplates.Count(x => x.ImagesEntries.Count == 1));
-                Assert.Equal(new[] { "4/32" }, loaded.VehicleCondition.Tires.Select(x => x.Tread));
-                Assert.Empty(loaded.ReportKeys.Single().ImagesEntries);
-                Assert.True(loaded.Vehicle.IsEdited);
-            }
+            var loaded = storeAndLoad(report);
+            Assert.Equal(report.Id, loaded.Vehicle.ReportId);
+            Assert.Equal(image.Id, loaded.Vehicle.ImageEntries.Single().Id);
+            Assert.Equal("dented", loaded.VehicleCondition.ConditionTemplates.Single().Condition);
+            Assert.Equal(image.Id, loaded.VehicleCondition.ConditionTemplates.Single().ImagesEntries.Single().ImageEntry.Id);
+            Assert.Equal(new[] { "5/32", "n/a" }, loaded.VehicleCondition.Tires.OrderBy(x => x.Id).Select(x => x.Tread));
+            Assert.Equal(image.Id, loaded.ReportKeys.Single().ImagesEntries.Single().ImageEntry.Id);
+
+            loaded.VehicleCondition.ConditionTemplates.Single().Condition = "broken";
+            loaded.VehicleCondition.Tires.RemoveAll(x => x.Description == "spare");
+            loaded.VehicleCondition.Tires.Single().Tread = "4/32";
+            loaded.ReportKeys.Single().ImagesEntries.Clear();
+            template = new ConditionTemplate { Section = "interior", Description = "seat", Condition = "torn", VehicleConditionId = loaded.VehicleConditionId }; // as ConditionTemplateSubmittingHelper
+            template.ImagesEntries.Add(new ConditionTemplateImageEntry { Owner = template, ImageEntry = loaded.Vehicle.ImageEntries.Single() });
+            loaded.VehicleCondition.ConditionTemplates.Add(template);
+            loaded = storeAndLoad(loaded);
+            Assert.Equal(new[] { "broken", "torn" }, loaded.VehicleCondition.ConditionTemplates.Select(x => x.Condition).OrderBy(x => x));
+            Assert.All(loaded.VehicleCondition.ConditionTemplates, x => Assert.Equal(image.Id, x.ImagesEntries.Single().ImageEntry.Id));
+            Assert.Equal(new[] { "4/32" }, loaded.VehicleCondition.Tires.Select(x => x.Tread));
+            Assert.Empty(loaded.ReportKeys.Single().ImagesEntries);
+            Assert.True(loaded.Vehicle.IsEdited);
         }
 
         // J19: the look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
