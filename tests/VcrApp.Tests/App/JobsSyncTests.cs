@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using PRIDALOR.PRIDALOR;
+using PRIDALOR.PRIDALOR.Helpers;
+using PRIDALOR.PRIDALOR.Session;
+using VcrApp.Code.Configs;
+using JsonKeys = VcrApp.Code.Configs.JsonKeys;
+using VcrApp.Code.Controllers;
+using VcrApp.Code.Controllers.ServiceControllers.ValidationController.Validators;
+using VcrApp.Code.Helpers;
+using VcrApp.Code.LoadingQueue;
+using VcrApp.Code.Models;
+using VcrApp.Entities.ReportEntities;
+using VcrApp.Entities.ServiceEntities;
+using VcrApp.Entities.SystemEntities;
+using VcrApp.Serializers;
+using VcrApp.UC.ReportEditor;
+using VcrLocalization.Localization;
+using Xunit;
+
+namespace VcrApp.Tests.App
+{
+    // The sync jobs against the stand-in server. Each job's own driver (bridge, controller, ParseVehiclesList, the queue's
+    // Start) reads ServiceController or a context's Open() without domain, which Mono can't reach; these run the part
+    // below it that does the work, with the calls the driver makes.
+    public class JobsSyncTests : IClassFixture<ApiServerFixture>
+    {
+        private readonly ApiServerFixture _server;
+        private readonly string _domain = "jobs" + Guid.NewGuid().ToString("N");
+
+        public JobsSyncTests(ApiServerFixture server)
+        {
+            _server = server;
+        }
+
+        private PridaLorProxy signIn()
+        {
+            var proxy = new PridaLorProxy();
+            var user = JsonHelper.GetSignInRestObject(proxy.SignIn(_server.Domain, "inspector", "secret1")).Single();
+            proxy.SessionToken = ApiSession.Create(user.site_id, _server.Domain, "inspector", user.user_id, user.token, proxy.UUid, user.vin_decode_access, "inspector");
+            return proxy;
+        }
+
+        // J10: the look-ups file downloaded from the server carries the hash the server announces; SystemModel keeps it per
+        // domain (a second SetHash replaces it), so the next login sees equal hashes, and a new domain sees "" (download).
+        [Fact]
+        public void LookUpsHashOfDownloadedFileIsKeptPerDomain()
+        {
+            var proxy = signIn();
+            DatabasesController.CheckSystemDatabase();
+            var serverHash = JsonHelper.GetLookUpsSummaryRestObject(proxy.GetLookUpsSummary()).Single().db_hash;
+            proxy.GetAllLookUps(DatabasesController.GetServiceDbDestination(_domain));
+            string localHash;
+            using (var context = ServiceContext.Open(_domain))
+                localHash = context.Summary.First().Hash;
+
+            SystemModel.SetHash(DataLayerConfigs.LookUpsChecksumeName, "older", _domain);
+            SystemModel.SetHash(DataLayerConfigs.LookUpsChecksumeName, localHash, _domain);
+            Assert.Equal(serverHash, SystemModel.GetHash(DataLayerConfigs.LookUpsChecksumeName, _domain));
+            Assert.Equal("", SystemModel.GetHash(DataLayerConfigs.LookUpsChecksumeName, "other" + _domain));
+        }
+
+        // J11: each server default becomes one DefaultValue row of the user; syncing again updates, never duplicates.
+        [Fact]
+        public void SettingsDefaultsAreWrittenOncePerUser()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var defaults = (Dictionary<string, object>)JsonHelper.GetJsonDictionary(signIn().GetSettings())[JsonKeys.SettingsSynchronizationConfig.DefaultsKey];
+            var user = DateTime.Now.Ticks;
+            var model = new SystemModel();
+            for (var round = 0; round < 2; round++)
+                using (var transaction = new TransactionObject<SystemContext>(SystemContext.Open()))
+                {
+                    foreach (var pair in defaults) model.SetDefault(pair.Key, Convert.ToString(pair.Value) + round, user, transaction);
+                    transaction.Commit();
+                }
+
+            using (var context = SystemContext.Open())
+                Assert.Equal(defaults.OrderBy(x => x.Key).Select(x => x.Key + "=" + x.Value + "1"),
+                    context.DefaultValues.Where(x => x.user_id == user).ToList().OrderBy(x => x.name).Select(x => x.name + "=" + x.value));
+        }
+
+        // J13: vehicles of the server's etags are stored with their fields, etag and report flag; a vehicle made locally
+        // with the same VIN (J20, id = |ReportId hash|) takes the server's id; a later download of a changed vehicle
+        // updates the same row.
+        [Fact]
+        public void InventoryDownloadStoresVehiclesAndUpdatesThemInPlace()
+        {
+            var proxy = signIn();
+            DatabasesController.CreateInventoryDbConnection(_domain).CreateDatabaseStructure(DataLayerConfigs.GetInventoryDDL());
+            var local = new Vehicle { vin = "1FTFW1EF5BFA00001", ReportId = Guid.NewGuid().ToString() };
+            local.vehicle_id = Math.Abs(local.ReportId.GetHashCode());
+            using (var context = VcrContext.Open(_domain))
+            {
+                context.Vehicles.Add(local);
+                context.SaveChanges();
+            }
+            var etags = EtagSerializer.Deserialize(proxy.GetEtags());
+            var haveReport = etags.Where(x => x.vcr_exists).Select(x => x.vehicle_id).ToList();
+            var vehicles = JsonHelper.GetVehicleRestResponseObjectsManual(proxy.GetVehiclesBath(etags.Select(x => x.vehicle_id).ToArray()));
+            Action download = () =>
+            {
+                using (var transaction = new TransactionObject<VcrContext>(VcrContext.Open(_domain)))
+                {
+                    foreach (var vehicle in vehicles) VehicleSerializer.Deserialize(vehicle, transaction, haveReport);
+                    transaction.Commit();
+                }
+            };
+            download();
+            var changed = vehicles[0];
+            changed.e_tag_vehicle = "changed";
+            changed.stock = "S-new";
+            vehicles[0] = changed;
+            download();
+
+            using (var context = VcrContext.Open(_domain))
+            {
+                var stored = context.Vehicles.OrderBy(x => x.vehicle_id).ToList();
+                Assert.Equal(new long[] { 101, 102 }, stored.Select(x => x.vehicle_id));
+                Assert.Equal(local.id, stored[1].id);
+                Assert.Equal(new[] { "changed", "v102-1" }, stored.Select(x => x.etag));
+                Assert.Equal(new[] { "S-new", "S-102" }, stored.Select(x => x.stock));
+                Assert.Equal(new[] { true, false }, stored.Select(x => x.vcr_report_exists));
+            }
+        }
+
+        // J14: a queued image downloads into the images folder under <vehicle>-<global id>; a missing one fails after the
+        // retries and leaves no file.
+        [Fact]
+        public void QueuedImageIsDownloadedUnderItsProgramName()
+        {
+            var token = signIn().SessionToken;
+            var bytes = new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 };
+            File.WriteAllBytes(Path.Combine(_server.DataDirectory, "images", "4242.jpg"), bytes);
+            File.Delete(ImagesHelper.BuildPath("101-4242"));
+            Func<long, string> url = id => string.Format("http://{0}/api/vehicle/image/uuid/{1}/token/{2}/imagename/{3}.jpg",
+                token.Domain, token.Uuid, token.TokenId, ImagesHelper.CreateName(id.ToString(), 101));
+
+            Assert.True(new AwaitableImage(url(4242), 4242, 101).Do(false));
+            Assert.Equal(bytes, File.ReadAllBytes(ImagesHelper.BuildPath("101-4242")));
+
+            Assert.ThrowsAny<Exception>(() => new AwaitableImage(url(4243), 4243, 101).Do(false));
+            Assert.False(File.Exists(ImagesHelper.BuildPath("101-4243")));
+        }
+
+        // J30: the pricing validator passes a filled form and names each price left at zero.
+        [Fact]
+        public void PricingValidatorNamesEachZeroPrice()
+        {
+            var pricing = (UC_Pricing)FormatterServices.GetUninitializedObject(typeof(UC_Pricing));
+            var boxes = Enumerable.Range(0, 4).Select(x => (NumericTextBox)FormatterServices.GetUninitializedObject(typeof(NumericTextBox))).ToArray();
+            pricing.StartingbidTextBox = boxes[0];
+            pricing.FloorPriceTextBox = boxes[1];
+            pricing.BidIncrementTextBox = boxes[2];
+            pricing.BuyNowPriceTextBox = boxes[3];
+            var messages = new[] { LocalizedContentConfig.Validation_StartingBidAlert, LocalizedContentConfig.Validation_FloorPriceAlert,
+                LocalizedContentConfig.Validation_BidIncrementAlert, LocalizedContentConfig.Validation_BuyNowAlert };
+            var validator = new PricingValidator(pricing, null);
+
+            for (var zero = -1; zero < 4; zero++)
+            {
+                for (var i = 0; i < 4; i++) boxes[i].Value = i == zero ? 0 : 100 + i;
+                Assert.Equal(zero < 0, validator.Valid());
+                Assert.Equal(messages.Where((x, i) => i == zero).Select(LocalizationController.Translate), validator.Errors);
+            }
+        }
+    }
+}
