@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Interop;
 using System.Windows.Navigation;
 using System.Windows.Threading;
 using ServiceStack;
@@ -104,9 +105,12 @@ namespace VcrApp
         {
             if( startupEventArgs.Args.Contains( DeveloperConfig.DevWindowActivationArgument ) )
             {
-                var devConsole = new DevConsoleWindow();
-                ConsoleHelper.Strategy = new DevConsoleWindowedConsoleHelperStrategy( devConsole.OutpuTextBox );
-                devConsole.Show();
+                Dispatcher.Invoke( new Action( () =>
+                {
+                    var devConsole = new DevConsoleWindow();
+                    ConsoleHelper.Strategy = new DevConsoleWindowedConsoleHelperStrategy( devConsole.OutpuTextBox );
+                    devConsole.Show();
+                } ) );
             }
 
             if( startupEventArgs.Args.Contains( DeveloperConfig.LocalizationRefreshingDesactivationArgument ) )
@@ -173,6 +177,28 @@ namespace VcrApp
         public static void ShowFirstInstance()
         {
             WinApiHelper.PostMessage( new IntPtr( 0xffff ), WM_SHOWFIRSTINSTANCE, IntPtr.Zero, IntPtr.Zero );
+        }
+
+        public static void Window_SourceInitialized( object sender, EventArgs e )
+        {
+            var window = (Window)sender;
+
+            HwndSource.FromHwnd( new WindowInteropHelper( window ).Handle ).AddHook(
+                ( IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled ) =>
+                {
+                    if( msg == WM_SHOWFIRSTINSTANCE && window.IsVisible )
+                    {
+                        if( window.WindowState == WindowState.Minimized )
+                        {
+                            window.WindowState = WindowState.Normal;
+                        }
+
+                        window.Show();
+                        window.Activate();
+                    }
+
+                    return IntPtr.Zero;
+                } );
         }
     }
 }

@@ -33,6 +33,7 @@ namespace VcrApp
             {
                 InitializeComponent();
 
+                this.SourceInitialized += App.Window_SourceInitialized;
                 this.button_cancel.Click += this.button_cancel_Click;
                 this.button_ok.Click += this.button_ok_Click;
                 domain_textBox.GotMouseCapture += this.FocusingSelectionTextbox;

@@ -27,6 +27,7 @@ namespace VcrApp.Windows {
         {
             InitializeComponent();
             SourceInitialized += WindowMaximizingHelper.Window_SourceInitialized;
+            SourceInitialized += App.Window_SourceInitialized;
             PrepareStrings();
             ReportsUploadingPanel.Visibility = Visibility.Collapsed;
         }
