@@ -64,6 +64,7 @@ namespace VcrApp.Code.Controllers
                 ServiceController.SystemModel.RestoreLastLogin(ref domain, ref login, ref pass, ref localization);
                 window.Dispatcher.Invoke(new Action(() =>
                 {
+                    window.PrepareStrings();
                     window.domain_textBox.Text = domain;
                     window.login_textBox.Text = login;
                     window.password_textBox.Password = pass;
