@@ -19,7 +19,7 @@ using Xunit;
 namespace VcrApp.Tests.App
 {
     // The databases' files, DDL, migration and backups and the EF contexts over them, through the program's own classes
-    // (folders under the test's output folder, one new domain per test). The contexts are opened with a domain: without
+    // (folders under the application-data folder that the test command sets, one new domain per test). The contexts are opened with a domain: without
     // one they ask ServiceController (a WPF App) for the session's domain, which Mono can't load.
     public class DataLayerTests
     {
@@ -57,6 +57,7 @@ namespace VcrApp.Tests.App
             DatabasesController.ClearPools();
             if (File.Exists(DatabasesController.SystemDbDestination)) File.Delete(DatabasesController.SystemDbDestination);
             DatabasesController.CheckSystemDatabase();
+            Assert.True(File.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".Elroren", "VCR", "data", "vcrsystem.db")));
             Assert.Contains("UserInformation", ObnelioSqliteHelper.getTables(DatabasesController.CreateSystemDbConnection()));
 
             var connection = createInventory("an older DDL");

@@ -4,25 +4,28 @@ using System.IO;
 namespace VcrApp.Code.Configs
 {
     /// <summary>
-    /// Folders and files of the program, under the program's folder. A folder is made when it is first asked for.
+    /// Folders and files of the program, under the user's application-data folder; the changelog stays beside the
+    /// program. A folder is made when it is first asked for.
     /// </summary>
     public static class PathConfigs
     {
         private static readonly string ProgramDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
 
-        public static string LogsDirectory => directory(ProgramDirectory + ConstantDirectoryNamesConfig.Logs);
+        private static readonly string AppDataDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + ConstantDirectoryNamesConfig.AppDataVcrDirectory;
 
-        public static string DatabasesDirectory => directory(ProgramDirectory + ConstantDirectoryNamesConfig.Data);
+        public static string LogsDirectory => directory(AppDataDirectory + ConstantDirectoryNamesConfig.Logs);
+
+        public static string DatabasesDirectory => directory(AppDataDirectory + ConstantDirectoryNamesConfig.Data);
 
         public static string BackupDatabasesDirectory => directory(DatabasesDirectory + ConstantDirectoryNamesConfig.Backups);
 
         public static string UsersDirectory => directory(DatabasesDirectory + ConstantDirectoryNamesConfig.Users);
 
-        public static string ImagesDirectory => directory(ProgramDirectory + ConstantDirectoryNamesConfig.Images);
+        public static string ImagesDirectory => directory(AppDataDirectory + ConstantDirectoryNamesConfig.Images);
 
-        public static string TempDirectory => directory(ProgramDirectory + ConstantDirectoryNamesConfig.Temp);
+        public static string TempDirectory => directory(AppDataDirectory + ConstantDirectoryNamesConfig.Temp);
 
-        public static string LocalizationsDirectory => directory(ProgramDirectory + ConstantDirectoryNamesConfig.Localization);
+        public static string LocalizationsDirectory => directory(AppDataDirectory + ConstantDirectoryNamesConfig.Localization);
 
         public static string LocalizationArchive => LocalizationsDirectory + ConstantDirectoryNamesConfig.LocalizationArchive;
 
