@@ -1,8 +1,8 @@
 /*
  * Stand-in for the WpfCap webcam library, which no package registry serves: the camera is a device
- * and is not rebuilt here. DevicesManager lists no capture device, and CapPlayer is an Image that
- * shows a blank frame of the program's own, so the camera and barcode windows build and run with
- * "no camera" as on a machine without one.
+ * and is not rebuilt here. DevicesManager lists one capture device that gives blank frames, and
+ * CapPlayer is an Image that shows a blank frame of the program's own, so the camera and barcode
+ * windows open, a picture can be loaded and decoded, and a camera shot gives a blank image.
  */
 using System;
 using System.Windows.Controls;
@@ -20,16 +20,18 @@ namespace WpfCap
             get { return _instance; }
         }
 
+        private const string BlankDevice = "Blank camera";
+
         public string[] Devices { get; private set; }
 
         private DevicesManager()
         {
-            Devices = new string[0];
+            Devices = new[] { BlankDevice };
         }
 
         public static void RefreshDevices()
         {
-            _instance.Devices = new string[0];
+            _instance.Devices = new[] { BlankDevice };
         }
     }
 
