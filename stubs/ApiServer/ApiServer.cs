@@ -1,8 +1,9 @@
 // Stand-in for the company's REST server that PRIDALOR.PRIDALOR.PridaLorProxy (005) talks to at http://{domain}/api/...
 // It does the real work on its data folder: users.json (sign-in), vehicles.json and reports.json (etags, vehicles,
 // reports, report upload), images/ (uploaded images, served at the two image URLs of 001 ImagesHelper), settings.json,
-// vins.json (known VIN prefixes), lookups.sql (built into the look-ups SQLite file served by GetAllLookUps) and vir/
-// (update files and the translation archive). Start: mono ApiServer.exe --port N --data DIR
+// vins.json (known VIN prefixes), lookups.sql (built into the look-ups SQLite file served by GetAllLookUps), vir/
+// (update files) and localization/ (translations, packed into /vir/localization.rar when asked). It answers every host
+// name of its port. Start: mono ApiServer.exe --port N --data DIR
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -12,6 +13,7 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using VcrUtilsLib.Helpers.IO;
 
 namespace ApiServer
 {
@@ -45,7 +47,7 @@ namespace ApiServer
                 foreach (var id in (List<object>)v["images"]) _nextImageId = Math.Max(_nextImageId, num(id) + 1);
             }
             buildLookUps();
-            _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            _listener.Prefixes.Add(string.Format("http://+:{0}/", port));
         }
 
         public static void Main(string[] args)
@@ -55,7 +57,7 @@ namespace ApiServer
             using (var server = new ApiServer(port, data))
             {
                 server.Start();
-                Console.WriteLine("ApiServer listening on http://127.0.0.1:{0}/ with data {1}", port, data);
+                Console.WriteLine("ApiServer listening on port {0} with data {1}", port, data);
                 Thread.Sleep(Timeout.Infinite);
             }
         }
@@ -127,6 +129,14 @@ namespace ApiServer
             SQLiteConnection.ClearAllPools();
         }
 
+        // The translations of localization/ packed as the program unpacks them (004 CompressionHelper).
+        private string localizationArchive()
+        {
+            var archive = Path.Combine(_work, "localization.rar");
+            CompressionHelper.CompressDirectory(Path.Combine(_data, "localization"), archive, null);
+            return archive;
+        }
+
         #endregion Files
 
         #region Http
@@ -146,8 +156,8 @@ namespace ApiServer
                         file = session(segments[6], segments[4]) == null ? null : Path.Combine(_data, "images", segments[8].Split('-').Last());
                     else if (path.StartsWith("/api/lookups/all/") && segments.Length == 7)
                         file = session(segments[6], segments[4]) == null ? null : LookUpsDatabase;
-                    else if (segments[0] == "vir" && segments.Length == 2)
-                        file = Path.Combine(_data, "vir", segments[1]);
+                    else if (segments[0] == "vir" && segments.Count(x => x != "") == 2)
+                        file = segments.Last() == "localization.rar" ? localizationArchive() : Path.Combine(_data, "vir", segments.Last());
                     if (file == null || !File.Exists(file)) { reply(context, 404, new byte[0]); return; }
                     reply(context, 200, File.ReadAllBytes(file));
                     return;
