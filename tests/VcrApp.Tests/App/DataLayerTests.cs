@@ -108,7 +108,7 @@ namespace VcrApp.Tests.App
             Assert.Null(model.CheckLogin(_domain, "clerk", "Secret"));
         }
 
-        // J28's storage: a report of an inventory vehicle with a condition (with an image), tires and a key (with the
+        // J30's storage: a report of an inventory vehicle with a condition (with an image), tires and a key (with the
         // same image) is saved as MainModel saves the editor's report, read back whole as the editor loads it, then saved
         // again after editing (the branch for a stored report): changed, removed and added parts are stored.
         [Fact]
@@ -164,7 +164,7 @@ namespace VcrApp.Tests.App
             Assert.True(loaded.Vehicle.IsEdited);
         }
 
-        // J19: the look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
+        // J21/J27: the look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
         // folder, gives the report editor its options by group and option templates (UC_Options), the models of a make
         // and a make's name (ServiceModel, as the editor's combo boxes).
         [Fact]

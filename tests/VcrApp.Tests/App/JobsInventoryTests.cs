@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using PRIDALOR.PRIDALOR.Session;
 using VcrApp.Code.Configs;
+using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies;
 using VcrApp.Code.Filters;
+using VcrApp.Code.Models;
 using VcrApp.Entities;
 using Xunit;
 
@@ -48,6 +50,50 @@ namespace VcrApp.Tests.App
             Assert.Same(session, LiveLoginSessionCache.checkCache("d", "l", "p"));
             Assert.Same(ApiSession.NullSession, LiveLoginSessionCache.checkCache("d", "l", "other"));
             Assert.Same(ApiSession.NullSession, LiveLoginSessionCache.checkCache("old", "l", "p"));
+        }
+
+        // J6: the login form gets back the newest login's domain, login and language; the password comes back empty, as
+        // the remembered password's key is a placeholder.
+        [Fact]
+        public void LastLoginIsRestoredWithoutItsPassword()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var model = new SystemModel();
+            model.SaveLastLogin("older.example", "old", "pw", "English");
+            model.SaveLastLogin("newest.example", "clerk", "secret", "Deutsch");
+            string domain = "", login = "", password = "x", localization = "";
+
+            model.RestoreLastLogin(ref domain, ref login, ref password, ref localization);
+            Assert.Equal(new[] { "newest.example", "clerk", "", "Deutsch" }, new[] { domain, login, password, localization });
+        }
+
+        // J23: the barcode window's last camera is kept per user: saving again replaces it, another user has none.
+        [Fact]
+        public void LastVideoDeviceIsKeptPerUser()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var model = new SystemModel();
+            var user = DateTime.Now.Ticks;
+            model.SaveLastUserVideoDevice(user, "first camera");
+            model.SaveLastUserVideoDevice(user, "second camera");
+
+            Assert.Equal("second camera", model.GetLastUserVideoDevice(user));
+            Assert.Equal("", model.GetLastUserVideoDevice(user + 1));
+        }
+
+        // J34: the online check pings the login's domain: a host answers and Start raises Connected; a "host:port" text is
+        // no host, so it counts as offline.
+        [Fact]
+        public void OnlineCheckAnswersForAHostAndNotForHostAndPort()
+        {
+            var controller = new OnlineStatusController();
+            var connected = false;
+            controller.Connected += (sender, args) => connected = true;
+            controller.Start("127.0.0.1", 3000);
+            controller.Stop();
+
+            Assert.True(connected);
+            Assert.False(controller.CheckConnection("127.0.0.1:8080"));
         }
     }
 }

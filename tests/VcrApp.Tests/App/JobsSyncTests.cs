@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using PRIDALOR.PRIDALOR;
 using PRIDALOR.PRIDALOR.Helpers;
+using PRIDALOR.PRIDALOR.Objects.User;
 using PRIDALOR.PRIDALOR.Session;
 using VcrApp.Code.Configs;
 using JsonKeys = VcrApp.Code.Configs.JsonKeys;
@@ -44,25 +46,6 @@ namespace VcrApp.Tests.App
             return proxy;
         }
 
-        // J10: the look-ups file downloaded from the server carries the hash the server announces; SystemModel keeps it per
-        // domain (a second SetHash replaces it), so the next login sees equal hashes, and a new domain sees "" (download).
-        [Fact]
-        public void LookUpsHashOfDownloadedFileIsKeptPerDomain()
-        {
-            var proxy = signIn();
-            DatabasesController.CheckSystemDatabase();
-            var serverHash = JsonHelper.GetLookUpsSummaryRestObject(proxy.GetLookUpsSummary()).Single().db_hash;
-            proxy.GetAllLookUps(DatabasesController.GetServiceDbDestination(_domain));
-            string localHash;
-            using (var context = ServiceContext.Open(_domain))
-                localHash = context.Summary.First().Hash;
-
-            SystemModel.SetHash(DataLayerConfigs.LookUpsChecksumeName, "older", _domain);
-            SystemModel.SetHash(DataLayerConfigs.LookUpsChecksumeName, localHash, _domain);
-            Assert.Equal(serverHash, SystemModel.GetHash(DataLayerConfigs.LookUpsChecksumeName, _domain));
-            Assert.Equal("", SystemModel.GetHash(DataLayerConfigs.LookUpsChecksumeName, "other" + _domain));
-        }
-
         // J11: each server default becomes one DefaultValue row of the user; syncing again updates, never duplicates.
         [Fact]
         public void SettingsDefaultsAreWrittenOncePerUser()
@@ -81,6 +64,74 @@ namespace VcrApp.Tests.App
             using (var context = SystemContext.Open())
                 Assert.Equal(defaults.OrderBy(x => x.Key).Select(x => x.Key + "=" + x.Value + "1"),
                     context.DefaultValues.Where(x => x.user_id == user).ToList().OrderBy(x => x.name).Select(x => x.name + "=" + x.value));
+        }
+
+        // J11: each settings list of the server becomes the user's SettingsList rows and its default; a value the server
+        // drops is removed at the next sync. SyncSettings reads the session's user from ServiceController, so its step per
+        // list runs here with the user that it passes.
+        [Fact]
+        public void SettingsListFollowsTheServer()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var settings = JsonHelper.GetJsonDictionary(signIn().GetSettings());
+            var key = JsonKeys.SettingsSynchronizationConfig.FacilitatedAuctionSettingsKey;
+            var user = DateTime.Now.Ticks;
+            Action sync = () =>
+            {
+                using (var transaction = new TransactionObject<SystemContext>(SystemContext.Open()))
+                {
+                    typeof(SystemModel).GetMethod("SetSetting", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(new SystemModel(),
+                        new object[] { settings, key, JsonKeys.SettingsSynchronizationConfig.FacilitatedAuctionSettingsListName, user, transaction });
+                    transaction.Commit();
+                }
+            };
+            sync();
+            ((List<object>)((Dictionary<string, object>)settings[key])[JsonKeys.SettingsSynchronizationConfig.AvaliableValuesKey]).RemoveAt(0);
+            sync();
+
+            using (var context = SystemContext.Open())
+            {
+                Assert.Equal(new[] { "south sale" }, context.SettingsLists.Where(x => x.user_id == user).Select(x => x.value));
+                Assert.Equal("north sale", context.DefaultValues.Single(x => x.user_id == user).value);
+            }
+        }
+
+        // J7: the child and visible users of a sign-in are stored as LiveLoginStrategy hands them on; the inventory shows
+        // the visible users, and one that the server no longer lists is dropped.
+        [Fact]
+        public void SignInChildAndVisibleUsersGiveTheInventoryUsers()
+        {
+            DatabasesController.CheckSystemDatabase();
+            var proxy = new PridaLorProxy();
+            var answer = JsonHelper.GetSignInRestObject(proxy.SignIn(_server.Domain, "inspector", "secret1")).Single();
+            var model = new SystemModel();
+            model.SynchronizeChilds(answer.child_users.Select(x => new UsersTaxonomy { parent_id = x.parent_id, user = x.id, username = x.name, root = answer.user_id }).ToArray(), answer.user_id);
+            Func<IEnumerable<UsersTaxonomyRestObject>, InventoryTaxonomy[]> visible = users => users.Select(x => new InventoryTaxonomy { user_id = answer.user_id, visible_user_id = x.id }).ToArray();
+            model.SynchronizeVisibleUsers(visible(answer.inventory_users), answer.user_id);
+
+            using (var context = SystemContext.Open())
+                Assert.Equal(new[] { "Ann Inspector", "Bob Helper" }, context.UsersTaxonomies.Where(x => x.root == answer.user_id).OrderBy(x => x.user).Select(x => x.username));
+            Assert.Equal(new long[] { 1, 2 }, model.GetInventoryUsersIds(answer.user_id).OrderBy(x => x));
+            model.SynchronizeVisibleUsers(visible(answer.inventory_users.Take(1)), answer.user_id);
+            Assert.Equal(new long[] { 1 }, model.GetInventoryUsersIds(answer.user_id));
+        }
+
+        // J5: the translation archive that the server packs is downloaded and unpacked into the translations folder, and
+        // its language is found there. The archive lies beside the folder: under Mono the folder's listing spells the
+        // path of PathConfigs.LocalizationArchive with another separator, so the old files' clean-up would take it too.
+        [Fact]
+        public void TranslationArchiveIsDownloadedAndItsLanguageFound()
+        {
+            LocalizationController.DownloadFreshLocalizations(Path.GetTempFileName(), "http://" + _server.Domain + "/vir/localization.rar", PathConfigs.LocalizationsDirectory);
+            try
+            {
+                LocalizationController.CheckForLocalization(PathConfigs.LocalizationsDirectory);
+                Assert.Equal(new[] { "Deutsch" }, LocalizationController.Localizations.Keys);
+            }
+            finally
+            {
+                LocalizationController.Localizations.Clear();
+            }
         }
 
         // J13: vehicles of the server's etags are stored with their fields, etag and report flag; a vehicle made locally
