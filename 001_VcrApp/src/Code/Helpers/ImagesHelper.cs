@@ -46,7 +46,7 @@ namespace VcrApp.Code.Helpers
 
         public static bool IsImage(string path)
         {
-            var format = Path.GetExtension(path);
+            var format = Path.GetExtension(path).ToLower();
             return (EncodersDictionary.ContainsKey(format));
         }
 
