@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Windows.Media.Imaging;
 using VcrApp.Code.Helpers;
@@ -14,8 +15,10 @@ namespace VcrApp.Code.Containers
     /// One image of a report gallery. Source is the image file "&lt;vehicle_id&gt;-&lt;LocalId&gt;.jpg";
     /// a file that is not downloaded yet is asked from the loading queue first
     /// </summary>
-    public class ImagePreviewItem : IDownloadingSubscriber
+    public class ImagePreviewItem : IDownloadingSubscriber, INotifyPropertyChanged
     {
+        public event PropertyChangedEventHandler PropertyChanged;
+
         /// <summary>
         /// Изображение для отображения
         /// </summary>
@@ -68,6 +71,7 @@ namespace VcrApp.Code.Containers
         public void LoadingDone(object sender, AwaitableWorkFinishedArgs e)
         {
             GetView();
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Image)));
         }
 
         private void GetView()
