@@ -60,7 +60,7 @@ namespace VcrApp.Code.ToolStates
 
         public override void Cancel()
         {
-            WindowsController.MainWindow.Hide();
+            WindowsController.MainWindow.Dispatcher.Invoke(new Action(WindowsController.MainWindow.Hide));
             MainWindowController.ToolState = this;
         }
 
