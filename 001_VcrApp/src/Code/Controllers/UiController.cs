@@ -67,7 +67,7 @@ namespace VcrApp.Code.Controllers
 
                 var vehicleCondition = ContentController.ReportsController.CurrentReport.VehicleCondition;
                 var cTemplate = ConditionTemplatesSearchHelper.FindTemplate(vehicleCondition.ConditionTemplates,
-                    section, description);
+                    section, uiElement.DescriptionName);
 
                 // No template is recorded for this area, so the standard description is shown and
                 // the brush for grade -1 is used as the neutral highlight.
@@ -150,19 +150,19 @@ namespace VcrApp.Code.Controllers
                     return conditionUiElement;
                 }
 
-                // A composition's two sides are matched by DescriptionName, a space and the shared
-                // Caption; for example "Door" and caption "Front" match "Door Front". The left
-                // side is tested before the right.
+                // A composition's two sides are matched by "left" or "right", a space and the shared
+                // Caption, as ConditionUiElementsHelper tags their canvases; for example caption
+                // "Door" matches "left Door". The left side is tested before the right.
                 for (int i = 0; i < hasChilds.Count; i++)
                 {
                     var hasChild = hasChilds[i];
 
-                    if ((hasChild.Left.DescriptionName + " " + hasChild.Caption).AreEqualInLowCase(description))
+                    if (("left " + hasChild.Caption).AreEqualInLowCase(description))
                     {
                         return hasChild.Left;
                     }
 
-                    if ((hasChild.Right.DescriptionName + " " + hasChild.Caption).AreEqualInLowCase(description))
+                    if (("right " + hasChild.Caption).AreEqualInLowCase(description))
                     {
                         return hasChild.Right;
                     }
