@@ -57,6 +57,7 @@ namespace VcrApp.Code.Helpers
                     {
                         destinationContainer.Images.Add(preview);
                     }));
+                    addedList.Add(preview);
                     // Uses the zero-based index, so four files report 0, 25, 50 and 75, and 100 is
                     // never reported.
                     double progress = Math.Round((100.0 * i) / imagesFiles.Count);
