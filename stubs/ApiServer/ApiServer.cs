@@ -335,6 +335,7 @@ namespace ApiServer
                 {
                     vehicle = new Obj { { "vehicleID", vehicleId }, { "userID", user["id"] }, { "status", 1L }, { "e_tag_vehicle", "v" + vehicleId + "-1" }, { "options", new List<object>() } };
                     foreach (var key in new[] { "vin", "year", "make", "model", "doors", "stock", "free_text", "mileage" }) vehicle[key] = posted.ContainsKey(key) ? posted[key] : null;
+                    if (vehicle["year"] != null) vehicle["year"] = num(vehicle["year"]) + 1960; // posted as its lu_year id, given back as the model year
                     _vehicles.Add(vehicle);
                 }
                 vehicle["images"] = images;
@@ -394,7 +395,8 @@ namespace ApiServer
 
         private const string YearCodes = "ABCDEFGHJKLMNPRSTVWXY123456789";
 
-        // Known VIN prefixes (first 8 characters) come from vins.json; the model year from the 10th character.
+        // Known VIN prefixes (first 8 characters) come from vins.json; the model year from the 10th character, answered
+        // as its lu_year id (year less 1960) in "decoded" and as the model year in each trim's text.
         private object decodeVin(Obj user, string vin)
         {
             if (!(bool)user["vin_decode_access"]) return error(403, "VIN decode is not allowed");
@@ -402,7 +404,7 @@ namespace ApiServer
             if (trims.Count == 0) return error(404, "VIN is not decoded");
             var year = 1980 + YearCodes.IndexOf(vin[9]);
             if (year + 30 <= DateTime.Now.Year + 1) year += 30;
-            var decoded = new Obj(trims[0]) { { "year", year }, { "mainOptionsIds", new List<object>() }, { "mainOptions", new Obj() } };
+            var decoded = new Obj(trims[0]) { { "year", year - 1960 }, { "mainOptionsIds", new List<object>() }, { "mainOptions", new Obj() } };
             decoded.Remove("prefix");
             var moreTrim = new Obj();
             if (trims.Count > 1)

@@ -141,7 +141,7 @@ namespace VcrApp.Serializers
                 vehicleBuffer.status = status;
                 vehicleBuffer.user = instance.userID;
                 vehicleBuffer.vehicle_state = instance.condition;
-                vehicleBuffer.year = instance.year;
+                vehicleBuffer.year = instance.year - 1960;
                 vehicleBuffer.make = instance.make;
                 vehicleBuffer.model = instance.model;
                 vehicleBuffer.trim = instance.trim;

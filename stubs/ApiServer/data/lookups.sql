@@ -82,9 +82,11 @@ CREATE TABLE lu_geo_state (id INTEGER PRIMARY KEY, master_id INTEGER REFERENCES 
 INSERT INTO lu_geo_state (id, master_id, lookup_name) VALUES (1, 1, 'Massachusetts'), (2, 1, 'New York'), (3, 1, 'Texas'), (4, 2, 'Ontario'), (5, 2, 'Quebec');
 
 -- Look-ups of the vehicle's fields; their sets in ServiceContext are named as the report editor's controls.
--- A year's id is the year less 1960, as VehicleSerializer stores it.
+-- A year's id is the year less 1960, as VehicleSerializer stores it. The rows run from 1980 to 2039: every model year
+-- that the VIN decode's year letter can name in one of its two 30-year cycles.
 CREATE TABLE lu_year (id INTEGER PRIMARY KEY, master_id INTEGER, lookup_name TEXT);
-INSERT INTO lu_year (id, master_id, lookup_name) VALUES (50, 0, '2010'), (53, 0, '2013'), (55, 0, '2015'), (58, 0, '2018'), (60, 0, '2020'), (62, 0, '2022');
+WITH RECURSIVE years (id) AS (SELECT 20 UNION ALL SELECT id + 1 FROM years WHERE id < 79)
+INSERT INTO lu_year (id, master_id, lookup_name) SELECT id, 0, CAST(id + 1960 AS TEXT) FROM years;
 
 CREATE TABLE lu_make (id INTEGER PRIMARY KEY, master_id INTEGER, lookup_name TEXT);
 INSERT INTO lu_make (id, master_id, lookup_name) VALUES (1, 0, 'FORD'), (2, 0, 'HONDA'), (3, 0, 'TOYOTA'), (4, 0, 'CHEVROLET');
@@ -97,7 +99,7 @@ INSERT INTO lu_model (id, master_id, lookup_name) VALUES
 CREATE TABLE lu_trim (id INTEGER PRIMARY KEY, master_id INTEGER, lookup_name TEXT);
 CREATE INDEX lu_trim_master_ix ON lu_trim (master_id);
 INSERT INTO lu_trim (id, master_id, lookup_name) VALUES
- (1, 1, 'XL'), (2, 1, 'XLT'), (3, 2, 'SE'), (4, 3, 'LX'), (5, 3, 'EX'), (6, 4, 'LX'), (7, 5, 'LE'), (8, 5, 'XLE'), (9, 6, 'LE'), (10, 7, 'LT'), (11, 8, 'LT');
+ (1, 1, 'XL'), (2, 1, 'XLT'), (3, 2, 'SE'), (4, 3, 'LX'), (5, 3, 'EX'), (6, 4, 'LX'), (7, 5, 'LE'), (8, 5, 'XLE'), (9, 6, 'LE'), (10, 7, 'LT'), (11, 8, 'LT'), (12, 1, 'LARIAT');
 
 CREATE TABLE lu_motorized_type (id INTEGER PRIMARY KEY, master_id INTEGER, lookup_name TEXT);
 INSERT INTO lu_motorized_type (id, master_id, lookup_name) VALUES (1, 0, 'MOTORCYCLES'), (2, 0, 'RVS'), (3, 0, 'CARS & TRUCKS & VANS');

@@ -134,9 +134,9 @@ namespace VcrApp.Tests.App
             }
         }
 
-        // J13: vehicles of the server's etags are stored with their fields, etag and report flag; a vehicle made locally
-        // with the same VIN (J20, id = |ReportId hash|) takes the server's id; a later download of a changed vehicle
-        // updates the same row.
+        // J13: vehicles of the server's etags are stored with their fields (the year as its look-up id), etag and report
+        // flag; a vehicle made locally with the same VIN (J20, id = |ReportId hash|) takes the server's id; a later
+        // download of a changed vehicle updates the same row.
         [Fact]
         public void InventoryDownloadStoresVehiclesAndUpdatesThemInPlace()
         {
@@ -174,6 +174,7 @@ namespace VcrApp.Tests.App
                 Assert.Equal(local.id, stored[1].id);
                 Assert.Equal(new[] { "changed", "v102-1" }, stored.Select(x => x.etag));
                 Assert.Equal(new[] { "S-new", "S-102" }, stored.Select(x => x.stock));
+                Assert.Equal(new long[] { 43, 51 }, stored.Select(x => x.year)); // model years 2003 and 2011 as lu_year ids
                 Assert.Equal(new[] { true, false }, stored.Select(x => x.vcr_report_exists));
             }
         }

@@ -123,7 +123,7 @@ namespace VcrApp.Tests.Libraries
             Assert.Equal("Ann Inspector", ((Dictionary<string, object>)settings["defaults"])["inspected_by"]);
 
             var decoded = JsonHelper.GetVinDecodeResultRestObject(proxy.DecodeVin("1HGCM82633A004352")).Single();
-            Assert.Equal(2003, decoded.decoded.year);
+            Assert.Equal(43, decoded.decoded.year); // 2003 as its lu_year id
             Assert.Equal("EX", decoded.decoded.trim_name);
             Assert.Equal(2, JsonHelper.GetVinDecodeResultRestObject(proxy.DecodeVin("1FTFW1EF5BFA00001")).Single().more_trim.Count);
             var unknown = proxy.DecodeVin("ZZZZZ000000000000");
