@@ -27,7 +27,7 @@ namespace VcrApp.Code.Auto_Update.AutoUpdateHelper
 
                 foreach (var directoryInfo in directories)
                 {
-                    localFiles.AddRange(GetFilesInfo(directoryInfo.GetFiles().Select(x => directoryInfo.Name + @"\" + x).ToList(), md5, path));
+                    localFiles.AddRange(GetFilesInfo(directoryInfo.GetFiles().Select(x => directoryInfo.Name + @"\" + x.Name).ToList(), md5, path));
                 }
 
                 return localFiles;
