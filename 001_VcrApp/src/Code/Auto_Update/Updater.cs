@@ -53,7 +53,15 @@ namespace VcrApp.Code.Auto_Update
             clientWorkAreCancelled = false;
             Task.Factory.StartNew(() =>
             {
-                ProcDownload();
+                try
+                {
+                    ProcDownload();
+                }
+                catch (Exception exc)
+                {
+                    LogsController.LogsController.Write(GetType(), exc);
+                    ServiceDialogsController.Message(LocalizationController.Translate(LocalizedContentConfig.Title_Error), exc.Message);
+                }
             });
         }
 
@@ -100,6 +108,14 @@ namespace VcrApp.Code.Auto_Update
                 {
                     try
                     {
+                        if (e.Error != null || e.Cancelled)
+                        {
+                            clientWorkAreCancelled = true;
+                            if (e.Error != null)
+                            {
+                                LogsController.LogsController.Write(GetType(), e.Error);
+                            }
+                        }
                         DealWithDownloadErrors();
                         evtPerDonwload.Set();
                         
@@ -135,12 +151,14 @@ namespace VcrApp.Code.Auto_Update
             {
                 var uri = new Uri(fileUrl);
 
+                evtPerDonwload.Reset();
                 clientDownload.DownloadFileAsync(uri, name);
                 evtPerDonwload.WaitOne();
 
             }
             catch (Exception exc)
             {
+                clientWorkAreCancelled = true;
                 LogsController.LogsController.Write(GetType(), exc);
                 ServiceDialogsController.Message(LocalizationController.Translate(LocalizedContentConfig.Title_Error), LocalizationController.Translate(LocalizedContentConfig.Message_UpdatesCenterError) + exc.Message);
                 ShowErrorAndRestartApplication();
