@@ -39,6 +39,7 @@ namespace VcrApp.Code.Commands
                     BitmapSource newBitmapSource = ReplaceTransparency(source, Colors.White);
 
                     JpegBitmapEncoder encoder = new JpegBitmapEncoder();
+                    encoder.QualityLevel = staticEncoder.QualityLevel;
                     encoder.Frames.Add(BitmapFrame.Create(newBitmapSource));
 
                     using (var fileStream = System.IO.File.Create(_item.Destination))
