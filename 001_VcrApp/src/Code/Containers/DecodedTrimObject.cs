@@ -13,7 +13,7 @@ namespace VcrApp.Code.Containers
                                       {
                                           ymm = "Select Available Trim"
                                       };
-            return Create(obj);
+            return new DecodedTrimObject(obj);
         }
 
         public DecodedTrimObject(VinDecodeTrimRestObject vinDecodeTrimRestObject)
