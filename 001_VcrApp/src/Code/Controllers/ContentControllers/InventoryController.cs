@@ -23,6 +23,7 @@ namespace VcrApp.Code.Controllers.ContentControllers
 	{
 		public InventoryView InventoryView = new InventoryView();
 		public static bool Locked { get; set; }
+		private static bool _imagesProgressSubscribed;
 
 		public void Reassign(IVehicleEntity vehicle)
 		{
@@ -251,10 +252,13 @@ namespace VcrApp.Code.Controllers.ContentControllers
 					invWindow.ImagesDownloadingProgressBar.Value = 0;
 					invWindow.ImagesDownloadingPanel.Visibility = Visibility.Visible;
 				}));
+			if (_imagesProgressSubscribed)
+				return;
+			_imagesProgressSubscribed = true;
 			LoadingQueue<AwaitableImage>.
-				Instance.ReportProgress += (sender, args) => invWindow.Dispatcher.Invoke(
+				Instance.ReportProgress += (sender, args) => WindowsController.InventoryWindow.Dispatcher.Invoke(
 				Helpers.OptimisationHelpers.ActionsHelper.
-						ImagesDownloadingProgressChangedAction, System.Windows.Threading.DispatcherPriority.Input, invWindow, args.ProgressPercentage);
+						ImagesDownloadingProgressChangedAction, System.Windows.Threading.DispatcherPriority.Input, WindowsController.InventoryWindow, args.ProgressPercentage);
 		}
 
 		public static void QueueLoadingIsFinished(object sender, EventArgs e)
