@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationController.Strategies;
 using VcrApp.Code.Helpers;
@@ -24,10 +25,10 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
 
         protected void OnImageUploaded()
         {
-            done_images++;
+            var done = Interlocked.Increment(ref done_images);
             if (ProgressChanged != null)
             {
-                var total_percent = Math.Round((100.0 * done_images) / total_images);
+                var total_percent = Math.Round((100.0 * done) / total_images);
                 ProgressChanged(this, new ProgressChangedEventArgsEx((int) total_percent, localizedImageUploadingMessage));
             }
 
@@ -50,9 +51,10 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
             var sid = imageSid.image_sid;
             uploadingResult.Sid = sid;
             var images = report.Vehicle.ImageEntries;
-            total_images = images.Count;
+            total_images = images.Count(i => { long id; long.TryParse(i.LocalId, out id); return id <= 0; });
             done_images = 0;
             _backgroundWorkersService = AbortableBackgroundWorkersService.CreateService(100);
+            Exception uploadError = null;
             
             foreach (var imageEntry in images)
             {
@@ -74,18 +76,20 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
                     bgw.RunWorkerCompleted += (obj, e) =>
                     {
                         if (e.Error != null)
+                            uploadError = e.Error;
+                        _backgroundWorkersService.Remove(bgw);
+                        if (e.Error != null)
                         {
                             this.OnError(e.Error);
-                            throw e.Error;
                         }
-
-                        _backgroundWorkersService.Remove(bgw);
                     };
                     bgw.RunWorkerAsync();
                     _backgroundWorkersService.Add(bgw);
                 }
             }
             _backgroundWorkersService.WaitForBackgroundWorkers();
+            if (uploadError != null)
+                throw uploadError;
             
             OnProcessFinished();
 
