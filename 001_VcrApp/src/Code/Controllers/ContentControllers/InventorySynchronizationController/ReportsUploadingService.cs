@@ -118,6 +118,15 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
                             ContentController.ConflictsResolvingController.Unlock(vehocleId);
                         }
                     }
+                    else
+                    {
+                        total_reports--;
+                        if (done_reports == total_reports)
+                        {
+                            OnProcessFinished();
+                        }
+                        ContentController.ConflictsResolvingController.Unlock(vehocleId);
+                    }
                 }
             }
 
