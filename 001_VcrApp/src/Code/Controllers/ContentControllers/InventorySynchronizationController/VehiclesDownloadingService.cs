@@ -75,11 +75,11 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
 
         public void OnVehicleDownloaded()
         {
-            vehicles++;
+            int current = Interlocked.Increment(ref vehicles);
 
             if (ProgressChanged != null)
             {
-                double progress = 100.0*vehicles/total_vehicles;
+                double progress = 100.0*current/total_vehicles;
                 ProgressChanged(this, new ProgressChangedEventArgsEx((int)Math.Round(progress, 2), ""));
             }
         }
