@@ -83,8 +83,8 @@ namespace VcrApp.Code.Controllers
 
         private static bool isGoodLocalization(string localization)
         {
-            return !string.IsNullOrEmpty(localization) ||
-                   localization == LocalizationControllerConfig.DefaultLocalisationName;
+            return !string.IsNullOrEmpty(localization) &&
+                   LocalizationController.Localizations.Keys.Contains(localization);
         }
 
         public static void LoginCancel()
@@ -171,7 +171,7 @@ namespace VcrApp.Code.Controllers
         {
             if (domain.EndsWith("/"))
                 domain = domain.Substring(0, domain.Length - 1);
-            return domain.Replace("http://", "").Replace("www.", "");
+            return domain.Replace("https://", "").Replace("http://", "").Replace("www.", "");
         }
 
         private static void Validate(MainWindow mainWindow)
