@@ -23,6 +23,8 @@ namespace VcrApp.Code.Controllers
 
         private bool _isOnline;
 
+        private readonly object _stateLock = new object();
+
         public string Url { get; set; }
         public int Timeout { set; get; }
 
@@ -38,8 +40,12 @@ namespace VcrApp.Code.Controllers
             if (OfflineMode) return;
             // This writes the field directly, skipping the setter's change test, so Connected or
             // Disconnected is raised even when the state is unchanged.
-            _isOnline = CheckConnection(Url);
-            change(_isOnline);
+            var online = CheckConnection(Url);
+            lock (_stateLock)
+            {
+                _isOnline = online;
+                change(_isOnline);
+            }
         }
 
         public bool IsOnline
@@ -47,10 +53,13 @@ namespace VcrApp.Code.Controllers
             set
             {
                 // Only a real flip raises an event: true followed by true raises nothing.
-                if (_isOnline != value)
+                lock (_stateLock)
                 {
-                    _isOnline = value;
-                    change(value);
+                    if (_isOnline != value)
+                    {
+                        _isOnline = value;
+                        change(value);
+                    }
                 }
             }
             get { return _isOnline; }
