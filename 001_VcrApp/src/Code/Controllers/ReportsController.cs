@@ -237,8 +237,10 @@ namespace VcrApp.Code.Controllers
                         TryCommit();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    LogsController.Write(GetType(), ex);
+                    return false;
                 }
             }
             else
