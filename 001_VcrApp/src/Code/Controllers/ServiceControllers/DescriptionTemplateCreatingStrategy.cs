@@ -24,7 +24,9 @@ namespace VcrApp.Code.Controllers.ServiceControllers
         {
             using (var context = ServiceContext.Open())
             {
-                context.DescriptionTemplates.Remove(template as DescriptionTemplate);
+                var entity = template as DescriptionTemplate;
+                context.DescriptionTemplates.Attach(entity);
+                context.DescriptionTemplates.Remove(entity);
                 context.SaveChanges();
                 source.LoadTemplates();
             }
