@@ -40,6 +40,7 @@ namespace VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies
                                          signingTime = DateTime.Now.AddSeconds(300),
                                          SuccefullSession = ServiceController.UsersController.ApiProxy.SessionToken
                                      };
+            SuccefullyLoginCache.RemoveAll(x => x.signingTime < DateTime.Now);
             SuccefullyLoginCache.Add(loginCacheItem);
         }
     }
