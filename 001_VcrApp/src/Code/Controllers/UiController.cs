@@ -360,7 +360,7 @@ namespace VcrApp.Code.Controllers
             if (uiElement != null)
             {
                 uiElement.HighlightOut();
-                FillChilds(canvas, uiElement.Fill, uiElement, description);
+                AssignedCanvasLeave(canvas, uiElement);
             }
 
             // The information panel is reset even when no element matched.
