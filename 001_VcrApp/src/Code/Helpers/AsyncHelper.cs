@@ -43,7 +43,14 @@ namespace VcrApp.Code.Helpers
             {
                 AsyncResult res = (AsyncResult)result;
                 Func<T> caller = (Func<T>)res.AsyncDelegate;
-                _buffer = (T)caller.EndInvoke(result);
+                try
+                {
+                    _buffer = (T)caller.EndInvoke(result);
+                }
+                catch (Exception)
+                {
+                    _buffer = default(T);
+                }
                 _isDone.Set();
             }
         }
