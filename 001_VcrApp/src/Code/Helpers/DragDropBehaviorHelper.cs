@@ -52,7 +52,10 @@ namespace VcrApp.Code.Helpers
             foreach (var currentItem in selectedItems)
             {
                 ListViewItem initListViewItem = getListViewItemByContent(container.ImagesListView, currentItem);
-                initialiseAdorner(initListViewItem, container);
+                if (initListViewItem != null)
+                {
+                    initialiseAdorner(initListViewItem, container);
+                }
             }
         }
 
@@ -63,6 +66,10 @@ namespace VcrApp.Code.Helpers
         private static ListViewItem getListViewItemByContent(ListView listView, object currentItem)
         {
             var itemContainerGeneratorContainerFromItem = listView.ItemContainerGenerator.ContainerFromItem(currentItem);
+            if (itemContainerGeneratorContainerFromItem == null)
+            {
+                return null;
+            }
             var findedParent = FindAnchestor<ListViewItem>(itemContainerGeneratorContainerFromItem);
             return findedParent;
         }
