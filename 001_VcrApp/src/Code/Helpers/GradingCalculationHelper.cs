@@ -102,7 +102,7 @@ namespace VcrApp.Code.Helpers
                     {
                         // If either text is empty, the condition grade is used unscaled, or -1
                         // when no row matches.
-                        grade = condtionGrade != null ? condtionGrade.grading.Value : -1.0;
+                        grade = condtionGrade != null ? condtionGrade.grading ?? -1.0 : -1.0;
                     }
                     return grade;
                 });
