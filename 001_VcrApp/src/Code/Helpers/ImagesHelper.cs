@@ -92,7 +92,7 @@ namespace VcrApp.Code.Helpers
         {
             var names = Directory.GetFiles(PathConfigs.ImagesDirectory);
             var vehIdAsString = vehicle_id.ToString();
-            var files = names.Where(x => StringsHelper.GetFileNameFromPath(x).StartsWithInLowCase(vehIdAsString));
+            var files = names.Where(x => StringsHelper.GetFileNameFromPath(x).StartsWithInLowCase(vehIdAsString + "-"));
             foreach (var file in files)
             {
                 File.Delete(file);
@@ -194,7 +194,7 @@ namespace VcrApp.Code.Helpers
                 var thumbPath = getThumbsPathForImage(source);
                 bytes = GetEncodedImageData(image, ".gif");
                 SaveImageData(bytes, thumbPath);
-                PreviewsPool.Add(source, thumbPath);
+                PreviewsPool[source] = thumbPath;
                 return thumbPath;
             }
             catch (Exception)
@@ -325,7 +325,7 @@ namespace VcrApp.Code.Helpers
                         else
                             ConsoleHelper.WriteLine("Stream length = 0");
                     }
-                    if (!File.Exists(path))
+                    if (result && !File.Exists(path))
                         File.Move(tempPath, path);
                 }
                 return result;
@@ -348,6 +348,7 @@ namespace VcrApp.Code.Helpers
             System.IO.MemoryStream ms = new System.IO.MemoryStream();
             // Save to a memory stream...
             img.Save(ms,System.Drawing.Imaging.ImageFormat.Bmp);
+            ms.Seek(0, SeekOrigin.Begin);
 
             System.Windows.Media.Imaging.BitmapImage ix = new System.Windows.Media.Imaging.BitmapImage();
             ix.BeginInit();
