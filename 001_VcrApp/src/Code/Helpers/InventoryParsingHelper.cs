@@ -71,6 +71,7 @@ namespace VcrApp.Code.Helpers
             }
             catch (Exception exception)
             {
+                vehiclesDownloadingService.OnError(exception);
                 LogsController.Write(typeof(InventoryParsingHelper), exception);
             }
             finally
@@ -108,9 +109,14 @@ namespace VcrApp.Code.Helpers
 #endif
                         Vehicle foundVehicle = null;
 
+                            try
+                            {
                             foundVehicle = vcrTransaction.Context.Vehicles.AsNoTracking().FirstOrDefault(x => x.vehicle_id == etagEntity.vehicle_id);
-
+                            }
+                            finally
+                            {
                             _etagsSemaphore.Release();
+                            }
 
                             if (etagEntity.vcr_exists)
                                 vehiclesInfo.HaveReport.Add(etagEntity.vehicle_id);
@@ -132,9 +138,14 @@ namespace VcrApp.Code.Helpers
                                         _etagsSemaphore.WaitOne();
 
                                         VehicleInspectionReport found;
+                                        try
+                                        {
                                         found = vcrTransaction.Context.VehicleInspectionReports.AsNoTracking().FirstOrDefault(x => x.VehicleId == foundID);
-
+                                        }
+                                        finally
+                                        {
                                         _etagsSemaphore.Release();
+                                        }
 
                                         if ((found == null) ||
                                             (found.etag != etagEntity.e_tag_vcr)
@@ -156,10 +167,10 @@ namespace VcrApp.Code.Helpers
                                 }
                             }
 
-                            etagCounter++;
+                            int processedCount = Interlocked.Increment(ref etagCounter);
                         if (strategy.EditedVehiclesSearchProgressChanging != null)
                         {
-                                double percentForEntity = 100.0 * (double)etagCounter / etags.Count;
+                                double percentForEntity = 100.0 * (double)processedCount / etags.Count;
                                 strategy.EditedVehiclesSearchProgressChanging(strategy, new ProgressChangedEventArgsEx((int)Math.Round(percentForEntity, 2), ""));
                         }
                     }
@@ -178,7 +189,7 @@ namespace VcrApp.Code.Helpers
             catch (Exception exception)
             {
                 LogsController.Write(typeof(InventoryParsingHelper), exception);
-                return vehiclesInfo;
+                throw;
             }
         }
 
