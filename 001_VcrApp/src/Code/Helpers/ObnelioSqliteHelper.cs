@@ -66,10 +66,17 @@ namespace VcrApp.Code.Helpers
             connection.Open();
 
             var sql = structureCode;
-            var command = new SQLiteCommand(sql, connection);
-            command.ExecuteNonQuery();
-
-            connection.Close();
+            try
+            {
+                using (var command = new SQLiteCommand(sql, connection))
+                {
+                    command.ExecuteNonQuery();
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
         }
 
         private static void dropTables(string[] tablesList, SQLiteConnection connection)
@@ -129,14 +136,19 @@ namespace VcrApp.Code.Helpers
                 connection.Open();
 
                 var readCommand = new SQLiteCommand(sql, connection);
-                sqliteDataAdapter.SelectCommand = readCommand;
+                try
+                {
+                    sqliteDataAdapter.SelectCommand = readCommand;
 
-                sqliteDataAdapter.Fill(dataSet);
+                    sqliteDataAdapter.Fill(dataSet);
+                }
+                finally
+                {
+                    sqliteDataAdapter.Dispose();
+                    readCommand.Dispose();
 
-                sqliteDataAdapter.Dispose();
-                readCommand.Dispose();
-
-                connection.Close();
+                    connection.Close();
+                }
 
                 for (int i = 0; i <= dataSet.Tables[0].Rows.Count - 1; i++)
                 {
@@ -203,14 +215,19 @@ namespace VcrApp.Code.Helpers
             connection.Open();
 
             var readCommand = new SQLiteCommand(sql, connection);
-            sqliteDataAdapter.SelectCommand = readCommand;
+            try
+            {
+                sqliteDataAdapter.SelectCommand = readCommand;
 
-            sqliteDataAdapter.Fill(dataSet);
+                sqliteDataAdapter.Fill(dataSet);
+            }
+            finally
+            {
+                sqliteDataAdapter.Dispose();
+                readCommand.Dispose();
 
-            sqliteDataAdapter.Dispose();
-            readCommand.Dispose();
-
-            connection.Close();
+                connection.Close();
+            }
 
             var tableObject = dataSet.Tables[0];
             return tableObject;
@@ -253,12 +270,21 @@ namespace VcrApp.Code.Helpers
             ConsoleHelper.WriteLine("Columns:");
             ConsoleHelper.WriteLine("| " + existsColumnList.Aggregate("", (s, s1) => s = s + s1 + "| "));
 
+            if (existsColumnList.Count == 0)
+            {
+                ConsoleHelper.WriteLine("(NO MATCHING COLUMNS)");
+                ConsoleHelper.WriteLine("======================================");
+                return;
+            }
+
             var existsColumns = existsColumnList.Keys.ToArray();
             var insertSql = GetInsertSql(existsColumns, tableName);
 
             var log = new StringBuilder();
             connection.Open();
 
+            try
+            {
             using (var transaction = connection.BeginTransaction())
             {
                 try
@@ -305,7 +331,11 @@ namespace VcrApp.Code.Helpers
                     ConsoleHelper.WriteLine("================================");
                 }
             }
-            connection.Close();
+            }
+            finally
+            {
+                connection.Close();
+            }
         }
 
         private static object setValue(object valueToken, Type type)
@@ -318,7 +348,7 @@ namespace VcrApp.Code.Helpers
             }
             catch (Exception e)
             {
-                ConsoleHelper.WriteLine("Return as is, couldnt convert: " + valueToken.ToString() + " => " + e.Message);
+                ConsoleHelper.WriteLine("Return as is, couldnt convert: " + Convert.ToString(valueToken) + " => " + e.Message);
                 return valueToken;
             }
         }
