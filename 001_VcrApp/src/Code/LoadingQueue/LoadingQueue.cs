@@ -162,7 +162,10 @@ namespace VcrApp.Code.LoadingQueue
 
         public void ReleaseLocks()
         {
-            _subscribers.Clear();
+            lock (_subscribers)
+            {
+                _subscribers.Clear();
+            }
             Resume();
         }
 
@@ -181,7 +184,10 @@ namespace VcrApp.Code.LoadingQueue
 
         public void Clear()
         {
-            _subscribers.Clear();
+            lock (_subscribers)
+            {
+                _subscribers.Clear();
+            }
             Queue.Clear();
         }
         
@@ -193,9 +199,9 @@ namespace VcrApp.Code.LoadingQueue
 
         public void PrepareQueueToRun(Action startDelegate, EventHandler finishDelegate)
         {
+            Finished -= _doneDelegate;
             _doneDelegate = finishDelegate;
             _startDelegate = startDelegate;
-            Finished -= _doneDelegate;
             ReleaseLocks();
             AbortAll();
             Clear();
@@ -220,6 +226,7 @@ namespace VcrApp.Code.LoadingQueue
         {
             ServiceController.OnlineStatusController.Connected -= connected;
             ServiceController.OnlineStatusController.Disconnected += disconnected;
+            Finished -= doneDelegate;
             Finished += doneDelegate;
             InProcess = true;
             DoneCount = 0;
@@ -233,9 +240,14 @@ namespace VcrApp.Code.LoadingQueue
         public volatile bool InProcess;
         public volatile bool Aborted;
         public volatile int DoneCount;
+        private int _completedWorkers;
+        private int _finishedLoops;
 
         private void runWorkers()
         {
+            _completedWorkers = 0;
+            _finishedLoops = 0;
+            int workersCount = ThreadsCount;
             for (int i = 0; i < ThreadsCount; i++)
             {
                 int index = i;
@@ -243,7 +255,8 @@ namespace VcrApp.Code.LoadingQueue
                 bgw.DoWork += (param0, param1) => bgw_Dowork(index);
                 bgw.RunWorkerCompleted += (param0, param1) => {
                     ConsoleHelper.WriteLine("Worker #" + index + " are fired finish event");
-                    Finish();
+                    if (Interlocked.Increment(ref _completedWorkers) == workersCount)
+                        Finish();
                 };
                 bgw.RunWorkerAsync();
             }
@@ -276,10 +289,10 @@ namespace VcrApp.Code.LoadingQueue
                         bool isDownloaded = item.Do(false);
                         if (isDownloaded == false && File.Exists(item.Name))
                             File.Delete(item.Name);
-                        DoneCount++;
+                        int doneCount = Interlocked.Increment(ref DoneCount);
                         filesCounterOnThread++;
                         
-                        var percent = 100 * DoneCount / (double)QueueCount;
+                        var percent = 100 * doneCount / (double)QueueCount;
                         ReportProgress(this, new ProgressChangedEventArgs((int)Math.Round(percent), new object()));
                         if (filesCounterOnThread % LoadingQueueConfig.CommitingEdge == 0 && filesCounterOnThread != 0)
                         {
@@ -287,7 +300,8 @@ namespace VcrApp.Code.LoadingQueue
                         }
                     }
                     ConsoleHelper.WriteLine(index + " worker: " + filesCounterOnThread + " files are downloaded (full)");
-                    Clear();
+                    if (Interlocked.Increment(ref _finishedLoops) == ThreadsCount)
+                        Clear();
                 }
                 finally
                 {
@@ -356,7 +370,12 @@ namespace VcrApp.Code.LoadingQueue
         /// <param name="item"></param>
         public void SubscribeIfNeed(IDownloadingSubscriber item)
         {
-            if (_subscribers.Contains(item.Name))
+            bool exists;
+            lock (_subscribers)
+            {
+                exists = _subscribers.Contains(item.Name);
+            }
+            if (exists)
             {
                 ConsoleHelper.WriteLine("This subscriber is already exists");
                 return;
@@ -367,13 +386,19 @@ namespace VcrApp.Code.LoadingQueue
                 ConsoleHelper.WriteLine("Cant download image: offline mode");
                 return;
             }
-            _subscribers.Add(item.Name);
+            lock (_subscribers)
+            {
+                _subscribers.Add(item.Name);
+            }
 
             var unitOfWork = new UnitOfWork<T>(this, item, ImagesHelper.GetUrl);
             unitOfWork.Done += (param0, param1) =>
                                {
-                                   if (_subscribers.Contains(item.Name))
-                                   { _subscribers.Remove(item.Name); }
+                                   lock (_subscribers)
+                                   {
+                                       if (_subscribers.Contains(item.Name))
+                                       { _subscribers.Remove(item.Name); }
+                                   }
                                };
             unitOfWork.Do();
         }
@@ -396,10 +421,11 @@ namespace VcrApp.Code.LoadingQueue
             if (file.Downloaded == false)
             {
                 bool isDownloaded = DownloadFast(file);
-                if (isDownloaded == false && File.Exists(file.Name))
+                if (isDownloaded == false)
                 {
                     result = false;
-                    File.Delete(file.Name);
+                    if (File.Exists(file.Name))
+                        File.Delete(file.Name);
                 }
                 else
                     result = true;
