@@ -283,9 +283,16 @@ namespace VcrApp.Code.Models
                 catch (DbUpdateConcurrencyException e)
                 {
                     LogsController.Write(GetType(), e);
+                    foreach (var entry in e.Entries)
+                    {
+                        var databaseValues = entry.GetDatabaseValues();
+                        if (databaseValues == null)
+                        {
+                            throw;
+                        }
+                        entry.OriginalValues.SetValues(databaseValues);
+                    }
                     tryAgain = true;
-                    var entry = e.Entries.Single();
-                    entry.State = EntityState.Modified;
                 }
                 catch (OptimisticConcurrencyException e)
                 {
@@ -295,6 +302,7 @@ namespace VcrApp.Code.Models
                 catch (Exception e)
                 {
                     LogsController.Write(GetType(), e);
+                    throw;
                 }
             } while (tryAgain);
         }
