@@ -179,7 +179,9 @@ namespace VcrApp.Code.Models
             using (var transaction = SystemContext.Open())
             {
                 var buff = transaction.ErrorsLogs.Create();
-                buff.id = dateTime.Ticks;
+                var id = dateTime.Ticks;
+                while (transaction.ErrorsLogs.Find(id) != null) id++;
+                buff.id = id;
                 buff.DateTime = dateTime;
                 buff.ExceptionName = exceptionName;
                 buff.Message = message;
@@ -209,7 +211,7 @@ namespace VcrApp.Code.Models
                 var summary =
                         context
                             .DatabaseSummaries
-                            .Where(x => x.domain == domain)
+                            .Where(x => x.name == name && x.domain == domain)
                             .ToList()
                             .FirstOrDefault();
                 if (summary == null)
@@ -408,7 +410,7 @@ namespace VcrApp.Code.Models
                     }
                     else
                     {
-                        var second = lastLoginInfoByDomain.FirstOrDefault();
+                        var second = lastLoginInfoByDomain.OrderByDescending(x => x.timeStamp).FirstOrDefault();
                         if (second != null)
                         {
                             login = second.login;
