@@ -33,7 +33,7 @@ namespace VcrApp.Code.Models
             Context.SaveChanges();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Context.Database.Connection.Close();
             Context.Database.Connection.Dispose();
@@ -92,9 +92,10 @@ namespace VcrApp.Code.Models
             }
         }
 
-        public new void Dispose()
+        public override void Dispose()
         {
             _transaction.Dispose();
+            _semaphore.Dispose();
             Context.Database.Connection.Close();
             Context.Database.Connection.Dispose();
             Context.Dispose();
