@@ -74,7 +74,7 @@ namespace DalneTor
 
             foreach (KeyValuePair<string, RemoteFile> rf in remoteFiles)
             {
-                var localRelative = config.UpdateFileList.Where(x=> rf.Key.Contains(x.Path)).ToArray();
+                var localRelative = config.UpdateFileList.Where(x=> IsSamePath(rf.Key, x.Path)).ToArray();
 
                 if (!localRelative.Any())
                 {
@@ -91,6 +91,17 @@ namespace DalneTor
             }
 
             return conflicts;
+        }
+
+        private static bool IsSamePath(string remotePath, string localPath)
+        {
+            if (string.Equals(remotePath, localPath, StringComparison.Ordinal))
+                return true;
+            if (string.IsNullOrEmpty(localPath) || !remotePath.EndsWith(localPath, StringComparison.Ordinal))
+                return false;
+            char before = remotePath[remotePath.Length - localPath.Length - 1];
+            char first = localPath[0];
+            return before == '/' || before == '\\' || first == '/' || first == '\\';
         }
 
         private void StartUpdate(List<string> conflicts, string version)
