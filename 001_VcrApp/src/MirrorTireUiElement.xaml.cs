@@ -69,7 +69,7 @@ namespace VcrApp .UC .ReportEditor .Condition
 
     private void SetConditionRectangle(int number, string status)
     {
-      int multiplier = 3;
+      double multiplier = 3;
       if (status == "bald" || status == "missing")
       {
         multiplier = 0;
