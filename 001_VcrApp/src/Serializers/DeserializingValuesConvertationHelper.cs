@@ -13,7 +13,7 @@ namespace VcrApp.Serializers
 
         public static DateTime getDateTime(string name, Dictionary<string, object> dictionary)
         {
-            if (dictionary[name] == null)
+            if (!dictionary.ContainsKey(name) || dictionary[name] == null)
             {
                 return new DateTime();
             }
