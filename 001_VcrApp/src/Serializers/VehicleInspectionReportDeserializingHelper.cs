@@ -229,7 +229,7 @@ namespace VcrApp.Serializers
 
                 string comment = (inst.comments ?? "").ToUpper();
                 long quantity = DefaultValuesConfig.DefaultReportKeyQuantity;
-                long.TryParse(inst.quantity, out quantity);
+                if (!long.TryParse(inst.quantity, out quantity)) quantity = DefaultValuesConfig.DefaultReportKeyQuantity;
                 string status = string.IsNullOrEmpty(inst.status) ? DefaultValuesConfig.DefaultReportKeyStatus : inst.status.ToUpper();
                 string type = string.IsNullOrEmpty(inst.type) ? DefaultValuesConfig.DefaultReportKeyType : inst.type.ToUpper();
 
