@@ -162,7 +162,7 @@ namespace VcrApp.Serializers
             var priorPaintConditions=conditionTemplates.Where(x =>StringsHelper.AreEqualInLowCase(x.Section,SectionsNamesConfig.PriorPaintSectionId)).ToArray();
             var frameConditions=conditionTemplates.Where(x => StringsHelper.AreEqualInLowCase(x.Section, SectionsNamesConfig.FrameSectionId)).ToArray();
             var overallConditions=conditionTemplates.Except(priorPaintConditions).Except(frameConditions).ToArray();
-            string[] images=report.Vehicle.ImageEntries.Select(x => ImagesHelper.CreateName(x.LocalId,x.vehicle_id)).ToArray();
+            string[] images=CheckImagesAndDownloadIfNeed(report.Vehicle.ImageEntries).ToArray();
             addTemplates(overallTemlates,overallConditions,images);
             addTemplates(priorPaintTemlates,priorPaintConditions,images);
             addTemplates(frameTemlates,frameConditions,images);
@@ -211,7 +211,7 @@ namespace VcrApp.Serializers
                     tireDictionary.Add("description", template.Description);
                     tireDictionary.Add("name", template.Description);
                     tireDictionary.Add("descriptionnew", comments);
-                    var conditionImagesIndexes = conditionImages.Select(conditionImage => Array.IndexOf(images, conditionImage)).ToArray();
+                    var conditionImagesIndexes = conditionImages.Select(conditionImage => Array.IndexOf(images, conditionImage)).Where(index => index > -1).ToArray();
                     tireDictionary.Add("images", conditionImagesIndexes);
                     resultDictionary.Add(template.Description, tireDictionary);
                 }
@@ -355,7 +355,7 @@ namespace VcrApp.Serializers
         static void addFunctionalInspection(Dictionary<string,object> vehicle_report_array,VehicleInspectionReport report)
         {
             var functionalInspections=new object[report.FunctionalInspections.Count];
-            var images=report.Vehicle.ImageEntries.Select(x => ImagesHelper.CreateName(x.LocalId,x.vehicle_id)).ToArray();
+            var images=CheckImagesAndDownloadIfNeed(report.Vehicle.ImageEntries).ToArray();
             var orderedFunctionalInspections = report.FunctionalInspections.OrderBy(x => x.Order).ToArray();
             for (int i = 0; i < orderedFunctionalInspections.Length; i++)
             {
@@ -379,7 +379,7 @@ namespace VcrApp.Serializers
                     }
                 }
                 var conditionImagesIndexes =
-                    imagesEntries.Select(conditionImage => Array.IndexOf(images, conditionImage)).ToArray();
+                    imagesEntries.Select(conditionImage => Array.IndexOf(images, conditionImage)).Where(index => index > -1).ToArray();
                 functionalInspectionDictionary.Add("pictures", conditionImagesIndexes);
                 functionalInspectionDictionary.Add("comments", functionalInspection.Comments == "NOT SPECIFIED" ? string.Empty : functionalInspection.Comments);
                 functionalInspectionDictionary.Add("status", functionalInspection.Status == "NOT SPECIFIED" ? string.Empty : functionalInspection.Status);
@@ -392,7 +392,7 @@ namespace VcrApp.Serializers
         static void addReportKeys(Dictionary<string,object> vehicle_report_array,VehicleInspectionReport report)
         {
             var reportKeysArray=new object[report.ReportKeys.Count];
-            var images=report.Vehicle.ImageEntries.Select(x => ImagesHelper.CreateName(x.LocalId,x.vehicle_id)).ToArray();
+            var images=CheckImagesAndDownloadIfNeed(report.Vehicle.ImageEntries).ToArray();
             var orderedtKeys=report.ReportKeys.OrderBy(x => x.Order).ToArray();
             for (int i = 0; i < orderedtKeys.Length; i++)
             {
@@ -402,7 +402,7 @@ namespace VcrApp.Serializers
                 reportKeyDictionary.Add("quantity", reportKey.Quantity);
                 reportKeyDictionary.Add("type", reportKey.Type == "NOT SPECIFIED" ? string.Empty : reportKey.Type);
                 var conditionImages = reportKey.ImagesEntries.Where(x => x.ImageEntry != null).Select(x => ImagesHelper.CreateName(x.ImageEntry.LocalId, x.ImageEntry.vehicle_id)).ToArray();
-                var conditionImagesIndexes = conditionImages.Select(conditionImage => Array.IndexOf(images, conditionImage)).ToArray();
+                var conditionImagesIndexes = conditionImages.Select(conditionImage => Array.IndexOf(images, conditionImage)).Where(index => index > -1).ToArray();
                 reportKeyDictionary.Add("images", conditionImagesIndexes);
                 reportKeyDictionary.Add("comments", reportKey.Comments == "NOT SPECIFIED" ? string.Empty : reportKey.Comments);
 
