@@ -109,6 +109,7 @@ namespace VcrApp.Serializers
                 Console.WriteLine("");
             var expression = sameVehicleExpression(vehicleId, vin).Compile();
             IEnumerable<Vehicle> vehicles = null;
+            var isNewVehicle = false;
             try
             {
                 vehicles = vcrTransaction.Context.Vehicles.Where(expression);
@@ -126,6 +127,7 @@ namespace VcrApp.Serializers
                 {
                     vehicleBuffer = new Vehicle();
                     vcrTransaction.Context.Vehicles.Add(vehicleBuffer);
+                    isNewVehicle = true;
                 }
 
                 vehicleBuffer.vin = vin;
@@ -177,6 +179,9 @@ namespace VcrApp.Serializers
             catch (Exception ex)
             {
                 VcrUtilsLib.LogsController.LogsController.Write(typeof (VehicleSerializer), ex);
+                if (isNewVehicle)
+                    vcrTransaction.Context.Vehicles.Remove(vehicleBuffer);
+                vehicleBuffer = null;
             }
             _timingHelper.ReportAction("vehicle deserializing");
             return vehicleBuffer;
@@ -284,6 +289,8 @@ namespace VcrApp.Serializers
         {
             for (var i = 0; i < longsProperties.Length; i++)
             {
+                if (longsProperties[i].Name == "year" || longsProperties[i].Name == "status")
+                    continue;
                 if (instanceDictionary.ContainsKey(longsProperties[i].Name) &&
                     instanceDictionary[longsProperties[i].Name] != null)
                 {
