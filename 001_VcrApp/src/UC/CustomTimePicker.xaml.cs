@@ -15,9 +15,13 @@ namespace VcrApp.UC
         {
             get
             {
+                if (datePicker1.SelectedDate == null)
+                    return new DateTime();
                 DateTime val = datePicker1.SelectedDate.Value;
-                int hours = Convert.ToInt32(Hours.Text);
-                int min = Convert.ToInt32(Minutes.Text);
+                int hours;
+                int.TryParse(Hours.Text, out hours);
+                int min;
+                int.TryParse(Minutes.Text, out min);
                 //seconds 
                 return new DateTime(val.Year, val.Month, val.Day, hours, min, 0);
             }
