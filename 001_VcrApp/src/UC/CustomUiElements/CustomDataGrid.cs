@@ -13,6 +13,7 @@ namespace VcrApp.UC.CustomUiElements
         {
             ConsoleHelper.WriteLine("Selection changed");
             ConsoleHelper.WriteLine("SELECTED ITEMS COUNT: "+SelectedItems.Count);          
+            base.OnSelectionChanged(e);
         }
     }
 }
