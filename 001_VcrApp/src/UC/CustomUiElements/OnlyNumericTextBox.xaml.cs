@@ -84,10 +84,12 @@ namespace VcrApp.UC.CustomUiElements
             if (localValue > MaxValue)
             {
                 localValue = MaxValue;
+                editableTextBox.Text = localValue.ToString();
             }
             else if(localValue < LowValue)
             {
                 localValue = LowValue;
+                editableTextBox.Text = localValue.ToString();
             }
             Value = localValue;
         }
