@@ -60,6 +60,11 @@ namespace VcrApp.UC.CustomUiElements
             ChangeWatermarkTextVisibility();
         }
 
+        private void OnOuterGotFocus(object sender, RoutedEventArgs e)
+        {
+            FocusManager.SetFocusedElement(this, Inner);
+        }
+
         private void WaterMarkedTextBox_GotKeyboardFocus(object sender, RoutedEventArgs e)
         {
             _isFocused = true;
@@ -94,16 +99,20 @@ namespace VcrApp.UC.CustomUiElements
                     InnerTextBoxIsLoaded(Inner, new System.EventArgs());
                 }
 
+                Inner.GotFocus -= WaterMarkedTextBox_GotFocus;
                 Inner.GotFocus += WaterMarkedTextBox_GotFocus;
+                Inner.LostFocus -= WaterMarkedTextBox_LostFocus;
                 Inner.LostFocus += WaterMarkedTextBox_LostFocus;
                 // Focus that lands on the outer control is passed on to the inner box, which is
                 // the one that does the editing.
-                GotFocus += (param0, param1) => FocusManager.SetFocusedElement(this, Inner);
+                GotFocus -= OnOuterGotFocus;
+                GotFocus += OnOuterGotFocus;
 
                 // Sets the hint for any text already present. The inner binding updates Text on
                 // every keystroke, so after this subscription OnTextChanged runs once per
                 // keystroke.
                 ChangeWatermarkTextVisibility();
+                this.TextChanged -= OnTextChanged;
                 this.TextChanged += OnTextChanged;
             }
         }
