@@ -36,6 +36,8 @@ namespace VcrApp.UC
 
 
         private OpenFileDialog openFileDialog = new OpenFileDialog();
+        private readonly List<ImagesAddingHelper> addingHelpers = new List<ImagesAddingHelper>();
+        private bool reportClosingSubscribed;
         public ImageUploader()
         {
             InitializeComponent();
@@ -134,7 +136,19 @@ namespace VcrApp.UC
             {
                 var newFiles = openFileDialog.FileNames.Where((x) => ImagesHelper.IsImage(x)).ToList();
                 var helper = new ImagesAddingHelper();
-                ContentController.ReportsController.ReportClosing += (o, args) => helper.Cancel();
+                if (!reportClosingSubscribed)
+                {
+                    ContentController.ReportsController.ReportClosing += (o, args) =>
+                    {
+                        foreach (var addingHelper in addingHelpers)
+                        {
+                            addingHelper.Cancel();
+                        }
+                        addingHelpers.Clear();
+                    };
+                    reportClosingSubscribed = true;
+                }
+                addingHelpers.Add(helper);
                 helper.AddImagesAsync(newFiles, ResponsiveImagesContainer);          
             }
         }
