@@ -109,6 +109,8 @@ namespace VcrApp.UC.Panels
             {
                 Remove(imagePreviewItem);
             }
+
+            toDelete.Clear();
         }
     }
 }
