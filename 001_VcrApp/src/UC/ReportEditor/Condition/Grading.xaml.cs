@@ -88,7 +88,7 @@ namespace VcrApp.UC.ReportEditor.Condition
 				}
 				else
 				{
-					SetDisconnectedValues();
+					Dispatcher.Invoke(new Action(SetDisconnectedValues));
 				}
 			}
 			catch (Exception)
