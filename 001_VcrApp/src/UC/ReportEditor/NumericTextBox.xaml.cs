@@ -116,6 +116,7 @@ namespace VcrApp.UC.ReportEditor
 
         private void EditableTextBox_OnTextChanged(object sender, TextChangedEventArgs e)
         {
+            if (editableTextBox.Text == "-") return;
             validateValue();
         }
     }
