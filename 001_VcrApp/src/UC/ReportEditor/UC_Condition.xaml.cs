@@ -19,15 +19,15 @@ namespace VcrApp.UC.ReportEditor
             {
                 InitializeComponent();
                 LocalizeStrings();
-                GradingVisibility.Add(SectionsNamesConfig.GetFriendlyAlias(SectionsNamesConfig.ExteriorSectionId), 1);
-                GradingVisibility.Add(SectionsNamesConfig.GetFriendlyAlias(SectionsNamesConfig.InteriorSectionId), 1);
-                GradingVisibility.Add(SectionsNamesConfig.GetFriendlyAlias(SectionsNamesConfig.MechanicsSectionId), 1);
-                GradingVisibility.Add(SectionsNamesConfig.GetFriendlyAlias(SectionsNamesConfig.FrameSectionId), 1);
-                GradingVisibility.Add("Paint / Other", 1);
-                GradingVisibility.Add("Keys", 0.5);
-                GradingVisibility.Add("Functional Inspection", 0.5);
-                GradingVisibility.Add("Tires", 0.5);
-                GradingVisibility.Add("Grading", 0.5);
+                GradingVisibility.Add(Exterior.Name, 1);
+                GradingVisibility.Add(Interior.Name, 1);
+                GradingVisibility.Add(Mechanics.Name, 1);
+                GradingVisibility.Add(Frame.Name, 1);
+                GradingVisibility.Add(PaintOther.Name, 1);
+                GradingVisibility.Add(Keys.Name, 0.5);
+                GradingVisibility.Add(Inspection.Name, 0.5);
+                GradingVisibility.Add(Tires.Name, 0.5);
+                GradingVisibility.Add(Grading.Name, 0.5);
             }
             catch (Exception)
             {
@@ -102,10 +102,10 @@ namespace VcrApp.UC.ReportEditor
         private void TabControl_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             var obj=TabControl.SelectedItem as TabItem;
-            string keyName = obj.Header.ToString();
+            string keyName = obj.Name;
             if (GradingVisibility.ContainsKey(keyName))
             {
-                ConditionInformationPanel.Opacity = GradingVisibility[obj.Header.ToString()];
+                ConditionInformationPanel.Opacity = GradingVisibility[keyName];
             }
             else
             {
