@@ -48,7 +48,12 @@ namespace VcrApp.UC.ReportEditor
                 totalList = new ObservableCollection<vcr__attrs_lists_items>(codes);
                 GenerateView();
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                LogsController.Write(this.GetType(), ex);
+                totalList = new ObservableCollection<vcr__attrs_lists_items>();
+                GenerateView();
+            }
         }
 
         private void GenerateView()
