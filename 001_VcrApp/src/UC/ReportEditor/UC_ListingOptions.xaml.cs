@@ -50,6 +50,7 @@ namespace VcrApp.UC.ReportEditor
             Default();
             StartTime = report.ListingOption.StartDateTime;
             EndTime = report.ListingOption.EndDateTime;
+            ListingCategory = report.ListingOption.ListingCategory;
         }
 
         public void SaveToReport(VehicleInspectionReport report)
