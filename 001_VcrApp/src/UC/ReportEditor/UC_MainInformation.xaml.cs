@@ -15,6 +15,7 @@ using VcrApp.UC.ReportEditor.Condition;
 using VcrApp.Windows;
 using VcrLocalization.Localization;
 using VcrUtilsLib.Helpers.MVVC;
+using VcrUtilsLib.LogsController;
 
 namespace VcrApp.UC.ReportEditor
 {
@@ -43,8 +44,9 @@ namespace VcrApp.UC.ReportEditor
 
                 LocalizeStrings();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogsController.Write(this.GetType(), ex);
                 
             }
         }
