@@ -115,9 +115,11 @@ namespace VcrApp.UC.ReportEditor
                 totalList = new ObservableCollection<vcr__main_options>(mc_options);
                 GenerateView();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                LogsController.Write(type: GetType(), ex: ex);
+                totalList = new ObservableCollection<vcr__main_options>();
+                GenerateView();
             }
         }
 
