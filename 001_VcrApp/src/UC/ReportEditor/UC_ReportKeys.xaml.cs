@@ -92,6 +92,7 @@ namespace VcrApp.UC.ReportEditor
             int i = ReportKeysDataGrid.SelectedIndex;
             if (i < 0) return;
             ReportItems.RemoveAt(i);
+            ContentController.ReportsController.SetDirty();
         }
 
         #endregion
