@@ -10,6 +10,10 @@ namespace VcrApp.UC.UiElementsStrategies.NotificationStrategies
         public void Notify(IReportEditorInterfaceElement element, ElementBindingObject notificationContainer)
         {
             var selectedItem = (element as ResponsiveComboBox).SelectedItem;
+            if (selectedItem == null)
+            {
+                return;
+            }
             var setValue = selectedItem.id;
 
             if (selectedItem != LookUpsFactory.Default())
