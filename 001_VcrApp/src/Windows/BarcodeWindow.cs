@@ -49,7 +49,16 @@ namespace VcrApp.Windows
 
                 LocalizeStrings();
 
-                this.Closing += ( sender, args ) => this.Player.Dispose();
+                this.Closing += ( sender, args ) =>
+                {
+                    BarcodeHelper.Instance.BarcodeResultEvent -= BarcodeResultEvent;
+                    if ( _inProcess )
+                    {
+                        BarcodeHelper.Instance.Abort();
+                        _inProcess = false;
+                    }
+                    this.Player.Dispose();
+                };
 
 
                 GC.Collect();
