@@ -163,6 +163,9 @@ namespace VcrApp.Windows
                                       catch (Exception ex)
                                       {
                                           LogsController.Write(this.GetType(), ex);
+                                          ServiceDialogsController.Message(LocalizationController.Translate(LocalizedContentConfig.Title_Error),
+                                                                           LocalizationController.Translate(LocalizedContentConfig.Message_ReportLoadingFailed));
+                                          ContentController.ReportsController.Collapse();
                                       }
                                   };
 
