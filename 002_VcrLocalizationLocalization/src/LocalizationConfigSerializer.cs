@@ -41,7 +41,7 @@ namespace VcrLocalization.Localization
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(path);
             var root = xmlDocument.DocumentElement;
-            foreach (XmlElement node in root.ChildNodes)
+            foreach (XmlElement node in root.ChildNodes.OfType<XmlElement>())
             {
                 var source = string.Empty;
                 var translate = string.Empty;
