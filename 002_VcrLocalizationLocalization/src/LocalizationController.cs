@@ -36,7 +36,7 @@ namespace VcrLocalization.Localization
             {
                 doc.Load(item);
                 if (doc.DocumentElement.HasAttribute(LocalizationControllerConfig.NameAttribute))
-                    Localizations.Add(doc.DocumentElement.Attributes[LocalizationControllerConfig.NameAttribute].Value, item);
+                    Localizations[doc.DocumentElement.Attributes[LocalizationControllerConfig.NameAttribute].Value] = item;
                 
             }
             Localizations.OrderBy(x => x.Value, AlphanumComparator.Instance);
@@ -56,9 +56,9 @@ namespace VcrLocalization.Localization
                         Console.WriteLine(property.GetValue(null));
                     }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                throw new Exception(Translate(LocalizedContentConfig.Exception_LocalizationLoadingFailed));
+                throw new Exception(Translate(LocalizedContentConfig.Exception_LocalizationLoadingFailed), ex);
             }
         }
 
