@@ -29,6 +29,11 @@ namespace VcrResources.CustomUI
         /// </summary>
         private GridLength _previousHeight;
 
+        /// <summary>
+        /// Bottom row's rendered height in pixels, saved on collapse and taken back from the top row on restore.
+        /// </summary>
+        private double _previousActualHeight;
+
         public MoveThumb()
         {
             DragDelta += MoveThumb_DragDelta;
@@ -55,6 +60,7 @@ namespace VcrResources.CustomUI
                 // Saving the declared Height rather than ActualHeight keeps the row's sizing mode,
                 // such as star sizing, for the restore.
                 _previousHeight = rowDefContainer.BottomRowDefinition.Height;
+                _previousActualHeight = bottomRowHeight;
                 // The top row becomes a fixed pixel height covering both rows, e.g. 100 + 60 =
                 // 160.
                 rowDefContainer.TopRowDefinition.Height = new GridLength(rowDefContainer.TopRowDefinition.ActualHeight +
@@ -67,7 +73,7 @@ namespace VcrResources.CustomUI
                 // Takes the saved value back from the top row: with 160 and a saved 60-pixel
                 // height it returns to 100.
                 rowDefContainer.TopRowDefinition.Height = new GridLength(rowDefContainer.TopRowDefinition.ActualHeight -
-                                                                         _previousHeight.Value);
+                                                                         _previousActualHeight);
                 rowDefContainer.BottomRowDefinition.Height = _previousHeight;
             }
         }
