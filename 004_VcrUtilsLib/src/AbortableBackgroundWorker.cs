@@ -22,6 +22,10 @@ namespace VcrUtilsLib
                 e.Cancel = true; //We must set Cancel property to true!
                 Thread.ResetAbort(); //Prevents ThreadAbortException propagation
             }
+            finally
+            {
+                workerThread = null;
+            }
         }
 
 
