@@ -14,12 +14,12 @@ namespace VcrUtilsLib.Comparers
             var s1 = x;
             if (s1 == null)
             {
-                return 0;
+                return y == null ? 0 : -1;
             }
             var s2 = y;
             if (s2 == null)
             {
-                return 0;
+                return 1;
             }
 
             var len1 = s1.Length;
