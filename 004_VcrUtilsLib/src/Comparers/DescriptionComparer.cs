@@ -56,7 +56,7 @@ namespace VcrUtilsLib.Comparers
 
         public int GetHashCode(T obj)
         {
-            int hashCode = (getSeverity(obj) + getDescription(obj)).GetHashCode();
+            int hashCode = (getSeverity(obj) + getDescription(obj)).ToLowerInvariant().GetHashCode();
             return hashCode;
         }
     }
