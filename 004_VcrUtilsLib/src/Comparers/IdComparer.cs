@@ -22,7 +22,8 @@ namespace VcrUtilsLib.Comparers
 
         public int GetHashCode(T obj)
         {
-            return obj.GetHashCode();
+            var id = idProp.GetValue(obj, null);
+            return id == null ? 0 : id.GetHashCode();
         }
 
         public static string GetId(T obj)
