@@ -19,7 +19,8 @@ namespace VcrUtilsLib.Comparers
 
         public int GetHashCode(T obj)
         {
-            return obj.GetHashCode();
+            PropertyInfo idProp = typeof(T).GetProperties().FirstOrDefault(p => p.Name == "Name");
+            return idProp.GetValue(obj, null).ToString().GetHashCode();
         }
         
     }
