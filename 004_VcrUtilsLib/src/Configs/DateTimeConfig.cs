@@ -7,10 +7,10 @@ namespace VcrUtilsLib.Configs
         public static System.DateTime DefaultDateTime = System.DateTime.Now.Date;
         public static string DateTimeSerializingFormat = "MMM dd, yyyy - hh:mm:ss tt";
 
-        public static string TimingLogFormat = "hh-mm-ss";
+        public static string TimingLogFormat = "HH-mm-ss";
 
         public static string DateTimeShortFormat = "MMM-dd-yyyy";
-        public static string DateTimeToLogFormat = "hh:mm:ss";
+        public static string DateTimeToLogFormat = "HH:mm:ss";
         public static CultureInfo DateTimeCultureInfo = new CultureInfo("en-US");
 
         public static string ServerTimeZoneId = "Central Standard Time (Mexico)";
