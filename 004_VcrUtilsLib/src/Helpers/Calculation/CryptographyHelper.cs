@@ -80,6 +80,11 @@ namespace VcrUtilsLib.Helpers.Calculation
             {
                 throw new InvalidOperationException("Cant get SHA-1 hash of this file: " + path);
             }
+            finally
+            {
+                if (fs != null)
+                    fs.Close();
+            }
 
             return passwordHash;
         }
