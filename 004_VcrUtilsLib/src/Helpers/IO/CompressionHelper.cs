@@ -49,7 +49,8 @@ namespace VcrUtilsLib.Helpers.IO
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < iNameLen; i++)
             {
-                ReadFully(zipStream, bytes, sizeof(char));
+                if (ReadFully(zipStream, bytes, sizeof(char)) < sizeof(char))
+                    throw new InvalidDataException("Unexpected end of archive.");
                 char c = BitConverter.ToChar(bytes, 0);
                 sb.Append(c);
             }
@@ -59,13 +60,20 @@ namespace VcrUtilsLib.Helpers.IO
 
             //Decompress file content
             bytes = new byte[sizeof(int)];
-            ReadFully(zipStream, bytes, sizeof(int));
+            if (ReadFully(zipStream, bytes, sizeof(int)) < sizeof(int))
+                throw new InvalidDataException("Unexpected end of archive.");
             int iFileLen = BitConverter.ToInt32(bytes, 0);
+            if (iFileLen < 0)
+                throw new InvalidDataException("Invalid entry length in archive.");
 
             bytes = new byte[iFileLen];
-            ReadFully(zipStream, bytes, bytes.Length);
+            if (ReadFully(zipStream, bytes, bytes.Length) < iFileLen)
+                throw new InvalidDataException("Unexpected end of archive.");
 
-            string sFilePath = Path.Combine(sDir, sFileName);
+            string sFilePath = Path.GetFullPath(Path.Combine(sDir, sFileName));
+            string sRootDir = Path.GetFullPath(sDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!sFilePath.StartsWith(sRootDir, StringComparison.OrdinalIgnoreCase))
+                throw new InvalidDataException("Archive entry is outside the target directory.");
             string sFinalDir = Path.GetDirectoryName(sFilePath);
             if (!Directory.Exists(sFinalDir))
                 Directory.CreateDirectory(sFinalDir);
