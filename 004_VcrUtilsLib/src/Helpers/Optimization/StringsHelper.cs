@@ -15,16 +15,20 @@ namespace VcrUtilsLib.Helpers.Optimization
         private const string _lookupStringU = "---------------------------------!-#$%&-()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[-]^_`ABCDEFGHIJKLMNOPQRSTUVWXYZ{|}~-";
 
         /// <summary>
-        /// Maps a character by using its code as an index into the table, so no culture data is
-        /// consulted.
+        /// Maps an ASCII character by using its code as an index into the table; other characters
+        /// use invariant casing.
         /// </summary>
         private static char toUpperFast(char c)
         {
-            return _lookupStringU[c];
+            if (c >= _lookupStringU.Length) return char.ToUpperInvariant(c);
+            char u = _lookupStringU[c];
+            return u == '-' ? c : u;
         }
         private static char toLowerFast(char c)
         {
-            return _lookupStringL[c];
+            if (c >= _lookupStringL.Length) return char.ToLowerInvariant(c);
+            char l = _lookupStringL[c];
+            return l == '-' ? c : l;
         }
 
         /// <summary>
@@ -122,10 +126,12 @@ namespace VcrUtilsLib.Helpers.Optimization
             // last '\' or '/', and the four characters between them give "file".
             int i = s.Length - 1;
 
-            while (s[i] != '.')
+            while (i >= 0 && s[i] != '.')
             {
                 i--;
             }
+
+            if (i < 0) i = s.Length;
 
             int j = i - 1;
 
@@ -209,8 +215,10 @@ namespace VcrUtilsLib.Helpers.Optimization
             // the dot.
             int i = s.Length - 1;
 
-            while (s[i - 1] != '.')
+            while (i > 0 && s[i - 1] != '.')
                 i--;
+
+            if (i <= 0) i = s.Length;
 
             int j = i;
 
