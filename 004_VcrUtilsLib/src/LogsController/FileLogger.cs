@@ -19,7 +19,18 @@ namespace VcrUtilsLib.LogsController
 
         public FileLogger()
         {
-            SetPath(System.Reflection.Assembly.GetExecutingAssembly().Location + "\\defaultLogLocation");
+            var directory = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "defaultLogLocation");
+
+            try
+            {
+                Directory.CreateDirectory(directory);
+            }
+            catch (Exception ex)
+            {
+                ConsoleHelper.WriteLine("CANT CREATE LOG DIRECTORY: " + directory + " -> " + ex.Message);
+            }
+
+            SetPath(directory);
         }
 
         public void SetPath(string directory)
