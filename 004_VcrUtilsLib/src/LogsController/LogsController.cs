@@ -1,7 +1,7 @@
 /*
  * Configures NLog through Init and offers static entry points that pick named loggers. General
  * messages are logged at Debug and errors at Error, into per-day Activity and Exceptions files.
- * REQUEST and RESPONSE bodies each go to their own file, named by time, logger and the global
+ * REQUEST and RESPONSE bodies each go to their own file, named by time, logger and the event's
  * Action value, and TIMING lines go to one file per run. Every target sits behind an asynchronous
  * wrapper, and Init must run for these targets to exist.
  */
@@ -47,7 +47,7 @@ namespace VcrUtilsLib.LogsController
             AsyncTargetWrapper asyncWrapper = new AsyncTargetWrapper(timingTarget, 5000, AsyncTargetWrapperOverflowAction.Discard);
 
             FileTarget eventHistoryTarget = new FileTarget();
-            eventHistoryTarget.FileName = path + "\\${shortdate}\\post\\${time}_${logger}_${gdc:item=Action}.log";
+            eventHistoryTarget.FileName = path + "\\${shortdate}\\post\\${date:format=HH-mm-ss.ffff}_${logger}_${event-context:item=Action}.log";
             eventHistoryTarget.Layout = "${message}";
 
             AsyncTargetWrapper eventHistoryAsync = new AsyncTargetWrapper(eventHistoryTarget, 5000, AsyncTargetWrapperOverflowAction.Discard);
@@ -137,13 +137,15 @@ namespace VcrUtilsLib.LogsController
 
         public static void SaveRequest(string action, string s)
         {
-            // The Action value is global and is set just before logging, so the post file name
+            // The Action value is also attached to the log event itself, so the post file name
             // picks it up.
             GlobalDiagnosticsContext.Set("Action", action);
 
             var logger = LogManager.GetLogger("REQUEST");
 
-            logger.Trace(s);
+            var logEvent = new LogEventInfo(LogLevel.Trace, "REQUEST", s);
+            logEvent.Properties["Action"] = action;
+            logger.Log(logEvent);
         }
 
         public static void SaveResponse(string action, string s)
@@ -152,7 +154,9 @@ namespace VcrUtilsLib.LogsController
 
             var logger = LogManager.GetLogger("RESPONSE");
 
-            logger.Trace(s);
+            var logEvent = new LogEventInfo(LogLevel.Trace, "RESPONSE", s);
+            logEvent.Properties["Action"] = action;
+            logger.Log(logEvent);
         }
 
         public static void ReportTiming(string actionName, TimeSpan elapsed)
