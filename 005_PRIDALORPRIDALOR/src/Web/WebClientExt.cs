@@ -68,7 +68,7 @@ namespace PRIDALOR.PRIDALOR.Web
                 formitembytes2 = Encoding.ASCII.GetBytes(header3);
                 rs.Write(formitembytes2, 0, formitembytes2.Length);
 
-                using (var fs = File.Open(path, FileMode.Open))
+                using (var fs = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     fs.CopyTo(rs);
                 }
@@ -101,7 +101,7 @@ namespace PRIDALOR.PRIDALOR.Web
                 }
                 catch (Exception)
                 {
-                    return null;
+                    throw;
                 }
                 finally
                 {
@@ -114,7 +114,7 @@ namespace PRIDALOR.PRIDALOR.Web
             }
             catch (Exception)
             {
-                return null;
+                throw;
             }
 
         }
