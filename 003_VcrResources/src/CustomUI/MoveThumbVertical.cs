@@ -29,6 +29,11 @@ namespace VcrResources.CustomUI
         /// </summary>
         private GridLength _previousWidth;
 
+        /// <summary>
+        /// Right column's rendered width in pixels, saved on collapse and taken back from the left column on restore.
+        /// </summary>
+        private double _previousActualWidth;
+
         public MoveThumbVertical()
         {
             DragDelta += MoveThumb_DragDelta;
@@ -53,6 +58,7 @@ namespace VcrResources.CustomUI
             if (rightColumnDefinition > 0)
             {
                 _previousWidth = columnDefinitionContainer.RightColumnDefinition.Width;
+                _previousActualWidth = rightColumnDefinition;
                 columnDefinitionContainer.LeftColumnDefinition.Width =
                     new GridLength(columnDefinitionContainer.LeftColumnDefinition.ActualWidth +
                                    columnDefinitionContainer.RightColumnDefinition.ActualWidth);
@@ -65,7 +71,7 @@ namespace VcrResources.CustomUI
                 // With a 300-pixel left column and a saved 80-pixel width, the left column returns
                 // to 220.
                 columnDefinitionContainer.LeftColumnDefinition.Width =
-                    new GridLength(columnDefinitionContainer.LeftColumnDefinition.ActualWidth - _previousWidth.Value);
+                    new GridLength(columnDefinitionContainer.LeftColumnDefinition.ActualWidth - _previousActualWidth);
                 columnDefinitionContainer.RightColumnDefinition.Width = _previousWidth;
             }
         }
