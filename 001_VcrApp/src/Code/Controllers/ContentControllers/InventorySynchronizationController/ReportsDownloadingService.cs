@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Helpers;
 using VcrUtilsLib;
@@ -15,10 +16,10 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
 
         public void OnReportDownloaded()
         {
-            reports++;
+            var done = Interlocked.Increment(ref reports);
             if (ProgressChanged != null)
             {
-                var total_percent = 100.0 * reports / total_reports;
+                var total_percent = 100.0 * done / total_reports;
                 ProgressChanged(this, new ProgressChangedEventArgsEx((int)Math.Round(total_percent, 2), ""));
             }
         }
