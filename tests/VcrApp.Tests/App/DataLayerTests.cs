@@ -71,6 +71,15 @@ namespace VcrApp.Tests.App
             Assert.Single(BackupsController.GetBackupList(_domain), x => x.PathToBackUp.EndsWith(".db"));
         }
 
+        // Migration: rows of a backup that share no column with their table are skipped; the migration goes on.
+        [Fact]
+        public void RowsSharingNoColumnWithTheirTableAreSkipped()
+        {
+            var connection = createInventory("");
+            ObnelioSqliteHelper.SetValues("Vehicle", connection, new List<Dictionary<string, object>> { new Dictionary<string, object> { { "retired_column", 1L } } });
+            Assert.Empty(vehicleIds());
+        }
+
         [Fact]
         public void InventoryIsRecoveredFromItsBackupAndOldBackupsAreRemoved()
         {

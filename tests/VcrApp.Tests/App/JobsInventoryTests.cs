@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using PRIDALOR.PRIDALOR.Session;
 using VcrApp.Code.Configs;
 using VcrApp.Code.Controllers;
@@ -65,6 +66,17 @@ namespace VcrApp.Tests.App
 
             model.RestoreLastLogin(ref domain, ref login, ref password, ref localization);
             Assert.Equal(new[] { "newest.example", "clerk", "", "Deutsch" }, new[] { domain, login, password, localization });
+        }
+
+        // J7/J34: the domain typed into the login form reaches the ping and the sign-in as a bare host name, whether it
+        // was typed with http://, https://, www. or a trailing slash.
+        [Fact]
+        public void LoginDomainLosesSchemeWwwAndSlash()
+        {
+            var clearDomain = typeof(MainWindowController).GetMethod("ClearDomain", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.Equal("host.example", clearDomain.Invoke(null, new object[] { "http://www.host.example/" }));
+            Assert.Equal("host.example", clearDomain.Invoke(null, new object[] { "https://host.example" }));
         }
 
         // J23: the barcode window's last camera is kept per user: saving again replaces it, another user has none.

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using PRIDALOR.PRIDALOR;
 using PRIDALOR.PRIDALOR.Helpers;
 using PRIDALOR.PRIDALOR.Objects.User;
@@ -21,6 +22,7 @@ using VcrApp.Entities.SystemEntities;
 using VcrApp.Serializers;
 using VcrApp.UC.ReportEditor;
 using VcrLocalization.Localization;
+using VcrUtilsLib.WorkingQueue;
 using Xunit;
 
 namespace VcrApp.Tests.App
@@ -196,6 +198,35 @@ namespace VcrApp.Tests.App
 
             Assert.ThrowsAny<Exception>(() => new AwaitableImage(url(4243), 4243, 101).Do(false));
             Assert.False(File.Exists(ImagesHelper.BuildPath("101-4243")));
+        }
+
+        // J14: every queued file is done once, whichever worker ends first, and the queue reports its end once. Start reads
+        // ServiceController, so its two steps that run the workers are called here.
+        [Fact]
+        public void QueueWorkersDoEveryFileAndFinishOnce()
+        {
+            var queue = LoadingQueue<TimedFile>.Instance;
+            foreach (var delay in new[] { 300, 0, 0 }) queue.Add(new TimedFile { Name = "file" + delay, Delay = delay });
+            var finished = 0;
+            queue.ReportProgress = (sender, args) => { };
+            queue.Finished = (sender, args) => Interlocked.Increment(ref finished);
+            foreach (var name in new[] { "PrepareWorkers", "runWorkers" })
+                typeof(LoadingQueue<TimedFile>).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(queue, null);
+            Thread.Sleep(1500);
+
+            Assert.Equal(3, TimedFile.DoneCount);
+            Assert.Equal(1, finished);
+        }
+
+        public class TimedFile : IAwaitableFile
+        {
+            public static int DoneCount;
+            public string Url { get; set; }
+            public string Name { get; set; }
+            public bool Downloaded { get; set; }
+            public EventHandler<AwaitableWorkFinishedArgs> Done { get; set; }
+            public int Delay { get; set; }
+            public bool Do(bool highPriority) { Thread.Sleep(Delay); Downloaded = true; Interlocked.Increment(ref DoneCount); return true; }
         }
 
         // J30: the pricing validator passes a filled form and names each price left at zero.

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using VcrUtilsLib.Comparers;
+using VcrUtilsLib.Helpers.Optimization;
 using Xunit;
 
 namespace VcrApp.Tests.Libraries
@@ -13,6 +14,14 @@ namespace VcrApp.Tests.Libraries
             var names = new List<string> { "img10.jpg", "img2.jpg", "img1.jpg" };
             var sorted = names.OrderBy(x => x, new AlphanumComparator()).ToList();
             Assert.Equal(new[] { "img1.jpg", "img2.jpg", "img10.jpg" }, sorted);
+        }
+
+        [Fact]
+        public void StringsHelperTakesTextWithoutDotsOrAsciiLetters()
+        {
+            Assert.True("\u00C4rger".AreEqualInLowCase("\u00E4rger"));
+            Assert.Equal("file", StringsHelper.GetFileNameFromPath(@"C:\dir\file"));
+            Assert.Equal("", StringsHelper.GetExtension(@"C:\dir\file"));
         }
     }
 }

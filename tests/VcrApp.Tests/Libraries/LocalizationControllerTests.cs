@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using VcrLocalization.Localization;
 using Xunit;
 
@@ -43,6 +44,42 @@ namespace VcrApp.Tests.Libraries
 
             var error = Assert.Throws<Exception>(() => LocalizationController.LoadLocalizationConfig(file));
             Assert.Equal(LocalizedContentConfig.Exception_LocalizationLoadingFailed, error.Message);
+        }
+
+        [Fact]
+        public void TwoTranslationFilesOfOneLanguageDoNotStopTheScan()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "vcrloc" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "de.xml"), "<localization name=\"Deutsch\"><token source=\"OkString\" translate=\"Gut\"/></localization>");
+            File.WriteAllText(Path.Combine(dir, "de2.xml"), "<localization name=\"Deutsch\"><token source=\"OkString\" translate=\"Gut\"/></localization>");
+            File.WriteAllText(Path.Combine(dir, "fr.xml"), "<localization name=\"Francais\"><token source=\"OkString\" translate=\"D'accord\"/></localization>");
+            try
+            {
+                LocalizationController.CheckForLocalization(dir);
+                Assert.Equal(new[] { "Deutsch", "Francais" }, LocalizationController.Localizations.Keys.OrderBy(x => x));
+            }
+            finally
+            {
+                LocalizationController.Localizations.Clear();
+            }
+        }
+
+        [Fact]
+        public void ATranslationFileWithACommentIsLoaded()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "<localization name=\"Francais\"><!-- buttons --><token source=\"OkString\" translate=\"D'accord\"/></localization>");
+            var ok = LocalizedContentConfig.OkString;
+            try
+            {
+                LocalizationController.LoadLocalizationConfig(file);
+                Assert.Equal("D'accord", LocalizedContentConfig.OkString);
+            }
+            finally
+            {
+                LocalizedContentConfig.OkString = ok;
+            }
         }
     }
 }

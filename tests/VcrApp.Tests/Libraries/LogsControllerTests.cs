@@ -29,6 +29,20 @@ namespace VcrApp.Tests.Libraries
         }
 
         [Fact]
+        public void EachBodyGoesToTheFileOfItsOwnAction()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "vcrlogs" + Guid.NewGuid().ToString("N"));
+            LogsController.Init(dir);
+
+            LogsController.SaveRequest("GetEtags", "first body");
+            LogsController.SaveRequest("GetReports", "second body");
+            LogManager.Flush();
+
+            var files = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(Read).ToList();
+            Assert.Contains(files, x => x.Name.Contains("REQUEST_GetEtags") && x.Text.Contains("first body") && !x.Text.Contains("second body"));
+        }
+
+        [Fact]
         public void FindsTheInnermostExceptionOfAnotherType()
         {
             var inner = new FileNotFoundException("missing");

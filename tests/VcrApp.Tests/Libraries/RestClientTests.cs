@@ -100,6 +100,30 @@ namespace VcrApp.Tests.Libraries
         }
 
         [Fact]
+        public void UploadsAnImageThatIsOpenElsewhere()
+        {
+            var proxy = signIn();
+            var sid = JsonHelper.GetImageSidRestObject(proxy.PrepareImagesUploading()).Single().image_sid;
+            var path = Path.Combine(_server.DataDirectory, "open.jpg");
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.NotEmpty(JsonHelper.GetImageUploadingResultRestObject(proxy.UploadImage(sid, path)).Single().id);
+            }
+        }
+
+        [Fact]
+        public void ReportLocationFieldsComeFromTheirOwnKeys()
+        {
+            var json = "[{\"vehicleID\":101,\"report_id\":\"r-101\",\"images\":[],\"vehicle_report\":{\"physical_location_ind\":\"at auction\",\"physical_location_code\":\"dallas lot\","
+                       + "\"inspection_company_id\":\"in house\",\"facilitated_auction_code\":\"north sale\",\"currency_code\":\"USD\","
+                       + "\"array_conditions_tires\":{\"fl\":{},\"fr\":{},\"rl\":{},\"rr\":{},\"spare\":{}},\"array_keys_widget\":[],\"array_functional_inspections\":[]}}]";
+            var report = JsonHelper.GetVehicleReportUpdateBathRestResponseObjectsManual(json).Single().vehicle_report;
+            Assert.Equal(new[] { "at auction", "dallas lot", "in house", "north sale" },
+                new[] { report.physical_location_ind, report.physical_location_code, report.inspection_company_id, report.facilitated_auction_code });
+        }
+
+        [Fact]
         public void LookUpsSummaryHashIsTheOneInsideTheDownloadedDatabase()
         {
             var proxy = signIn();
