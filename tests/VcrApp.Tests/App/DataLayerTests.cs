@@ -71,6 +71,18 @@ namespace VcrApp.Tests.App
             Assert.Single(BackupsController.GetBackupList(_domain), x => x.PathToBackUp.EndsWith(".db"));
         }
 
+        // J30's storage: a report that can't be stored locally makes the save fail instead of passing as saved.
+        [Fact]
+        public void ReportThatCannotBeStoredFailsTheSave()
+        {
+            var model = new MainModel();
+            var report = new VehicleInspectionReport { Id = Guid.NewGuid().ToString(), Vehicle = new Vehicle { vehicle_id = 7 } };
+            VehicleInspectionReport.AttachParameters(report);
+            var save = typeof(MainModel).GetMethod("UpdateReportOnStorage", BindingFlags.NonPublic | BindingFlags.Instance);
+            using (var context = VcrContext.Open(_domain))
+                Assert.Throws<TargetInvocationException>(() => save.Invoke(model, new object[] { report, context }));
+        }
+
         // Migration: rows of a backup that share no column with their table are skipped; the migration goes on.
         [Fact]
         public void RowsSharingNoColumnWithTheirTableAreSkipped()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using PRIDALOR.PRIDALOR.Session;
 using VcrApp.Code.Configs;
+using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies;
@@ -77,6 +78,13 @@ namespace VcrApp.Tests.App
 
             Assert.Equal("host.example", clearDomain.Invoke(null, new object[] { "http://www.host.example/" }));
             Assert.Equal("host.example", clearDomain.Invoke(null, new object[] { "https://host.example" }));
+        }
+
+        // The VIN trim window: applying it with its "Select Available Trim" placeholder still selected does nothing.
+        [Fact]
+        public void TrimPlaceholderAcceptDoesNothing()
+        {
+            DecodedTrimObject.SelectTrimFromList().Accept();
         }
 
         // J23: the barcode window's last camera is kept per user: saving again replaces it, another user has none.
