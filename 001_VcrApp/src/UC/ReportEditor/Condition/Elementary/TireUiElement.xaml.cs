@@ -68,7 +68,7 @@ namespace VcrApp.UC.ReportEditor.Condition.Elementary
 
 		private void SetConditionRectangle(int number, string status)
 		{
-			int width = 3;
+			double width = 3;
 
 			if (status == "bald" || status == "missing")
 			{
