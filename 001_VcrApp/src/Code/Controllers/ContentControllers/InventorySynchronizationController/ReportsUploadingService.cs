@@ -308,12 +308,15 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
             var order = -1L;
 
             var fixedImageEntries = new List<ImageEntry>();
+            var sent = -1;
             for (int i = 0; i < reportImages.Count; i++)
             {
                 var image = reportImages[i];
+                if (File.Exists(ImagesHelper.BuildPath(ImagesHelper.CreateName(image.LocalId, image.vehicle_id))))
+                    sent++;
                 if (image.GlobalId == string.Empty)
                 {
-                    var newName = ImagesHelper.CreateName(globalIds[i], newVehicldId);
+                    var newName = ImagesHelper.CreateName(globalIds[sent], newVehicldId);
                     var newPath = ImagesHelper.BuildPath(newName);
                     var oldName = ImagesHelper.CreateName(image.LocalId, oldVehicleId);
                     var oldPath = ImagesHelper.BuildPath(oldName);
@@ -334,8 +337,8 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
                     }
                    
 
-                    image.LocalId = globalIds[i];
-                    image.GlobalId = globalIds[i];
+                    image.LocalId = globalIds[sent];
+                    image.GlobalId = globalIds[sent];
                     image.vehicle_id = newVehicldId;
                     image.Order = ++order;
 
