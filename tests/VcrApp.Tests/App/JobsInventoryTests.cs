@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using PRIDALOR.PRIDALOR.Session;
@@ -9,6 +10,7 @@ using VcrApp.Code.Controllers;
 using VcrApp.Code.Controllers.ContentControllers;
 using VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies;
 using VcrApp.Code.Filters;
+using VcrApp.Code.Helpers;
 using VcrApp.Code.Models;
 using VcrApp.Entities;
 using Xunit;
@@ -99,6 +101,19 @@ namespace VcrApp.Tests.App
 
             Assert.Equal("second camera", model.GetLastUserVideoDevice(user));
             Assert.Equal("", model.GetLastUserVideoDevice(user + 1));
+        }
+
+        // J13: the images of a vehicle that leaves the inventory are removed, and only its own: not those of a vehicle
+        // whose id starts with its id.
+        [Fact]
+        public void RemovingVehicleImagesKeepsThoseOfLongerVehicleId()
+        {
+            File.WriteAllBytes(ImagesHelper.BuildPath(ImagesHelper.CreateName("1", 7701)), new byte[] { 1 });
+            File.WriteAllBytes(ImagesHelper.BuildPath(ImagesHelper.CreateName("1", 77012)), new byte[] { 1 });
+
+            ImagesHelper.RemoveVehicleEntries(7701);
+            Assert.False(File.Exists(ImagesHelper.BuildPath(ImagesHelper.CreateName("1", 7701))));
+            Assert.True(File.Exists(ImagesHelper.BuildPath(ImagesHelper.CreateName("1", 77012))));
         }
 
         // J34: the online check pings the login's domain: a host answers and Start raises Connected; a "host:port" text is

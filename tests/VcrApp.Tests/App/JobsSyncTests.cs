@@ -200,6 +200,20 @@ namespace VcrApp.Tests.App
             Assert.False(File.Exists(ImagesHelper.BuildPath("101-4243")));
         }
 
+        // J14: an image that the server answers empty is not kept, so a later sync downloads it again.
+        [Fact]
+        public void EmptyServedImageIsNotKept()
+        {
+            var token = signIn().SessionToken;
+            File.WriteAllBytes(Path.Combine(_server.DataDirectory, "images", "4244.jpg"), new byte[0]);
+            File.Delete(ImagesHelper.BuildPath("101-4244"));
+            var url = string.Format("http://{0}/api/vehicle/image/uuid/{1}/token/{2}/imagename/{3}.jpg",
+                token.Domain, token.Uuid, token.TokenId, ImagesHelper.CreateName("4244", 101));
+
+            Assert.False(new AwaitableImage(url, 4244, 101).Do(false));
+            Assert.False(File.Exists(ImagesHelper.BuildPath("101-4244")));
+        }
+
         // J14: every queued file is done once, whichever worker ends first, and the queue reports its end once. Start reads
         // ServiceController, so its two steps that run the workers are called here.
         [Fact]
