@@ -65,7 +65,10 @@ namespace VcrApp.UC.ReportEditor.Condition
         {
             int tempSelectedIndex = FunctionalInspectionsDataGrid.SelectedIndex;
             if (tempSelectedIndex >= 0)
+            {
                 ReportItems.RemoveAt(tempSelectedIndex);
+                ContentController.ReportsController.SetDirty();
+            }
         }
 
         private void ButtonBase_OnClick(object sender, System.Windows.RoutedEventArgs e)
