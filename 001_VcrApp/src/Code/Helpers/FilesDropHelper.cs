@@ -20,7 +20,9 @@ namespace VcrApp.Code.Helpers
         public static void DropFiles(ResponsiveImagesContainer destinationContainer, DragEventArgs dragEventArgs)
         {
             ImagesAddingHelper imagesAddingHelper = new ImagesAddingHelper();
-            ContentController.ReportsController.ReportClosing += delegate { imagesAddingHelper.Cancel(); };//to prevent creating of addition image preview on closed tabs
+            System.EventHandler cancelOnClosing = null;
+            cancelOnClosing = delegate { imagesAddingHelper.Cancel(); ContentController.ReportsController.ReportClosing -= cancelOnClosing; };
+            ContentController.ReportsController.ReportClosing += cancelOnClosing;//to prevent creating of addition image preview on closed tabs
             string[] files = (string[])dragEventArgs.Data.GetData(DataFormats.FileDrop);
             List<string> imageFiles = new List<string>();
             for (int i = 0; i < files.Length; i++)
