@@ -320,7 +320,7 @@ namespace ApiServer
 
         private static readonly string[] flags = { "sell_mode_bid", "sell_mode_buynow", "sell_mode_offer", "as_is", "salvage", "manuals", "frame_damage" };
 
-        // The uploaded report (body of J32) is stored in the shape GetReports answers: widget keys renamed, the overall
+        // The uploaded report (the body of reports/update) is stored in the shape GetReports answers: widget keys renamed, the overall
         // conditions split by section, image indexes turned into image ids, 0/1 flags into booleans.
         private object updateReports(Obj user, List<object> uploaded)
         {

@@ -71,7 +71,7 @@ namespace VcrApp.Tests.App
             Assert.Single(BackupsController.GetBackupList(_domain), x => x.PathToBackUp.EndsWith(".db"));
         }
 
-        // J30's storage: a report that can't be stored locally makes the save fail instead of passing as saved.
+        // A report that can't be stored locally makes the save fail instead of passing as saved.
         [Fact]
         public void ReportThatCannotBeStoredFailsTheSave()
         {
@@ -116,7 +116,7 @@ namespace VcrApp.Tests.App
             Assert.True(File.Exists(fresh));
         }
 
-        // J8: an offline login finds the user that a live login stored (PassHash = salted hash of the password) only
+        // An offline login finds the user that a live login stored (PassHash = salted hash of the password) only
         // with the same password.
         [Fact]
         public void OfflineLoginChecksPasswordAgainstStoredSaltedHash()
@@ -129,7 +129,7 @@ namespace VcrApp.Tests.App
             Assert.Null(model.CheckLogin(_domain, "clerk", "Secret"));
         }
 
-        // J30's storage: a report of an inventory vehicle with a condition (with an image), tires and a key (with the
+        // A report of an inventory vehicle with a condition (with an image), tires and a key (with the
         // same image) is saved as MainModel saves the editor's report, read back whole as the editor loads it, then saved
         // again after editing (the branch for a stored report): changed, removed and added parts are stored.
         [Fact]
@@ -185,7 +185,7 @@ namespace VcrApp.Tests.App
             Assert.True(loaded.Vehicle.IsEdited);
         }
 
-        // J21/J27: the look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
+        // The look-ups file that the server hands out (built from stubs/ApiServer/data/lookups.sql), in the domain's
         // folder, gives the report editor its options by group and option templates (UC_Options), the models of a make
         // and a make's name (ServiceModel, as the editor's combo boxes).
         [Fact]

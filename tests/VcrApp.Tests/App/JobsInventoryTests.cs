@@ -21,7 +21,7 @@ namespace VcrApp.Tests.App
     // parts of the jobs that run without it.
     public class JobsInventoryTests
     {
-        // J16: the filter chain user -> vehicle type (MotorizedTypeFilter, used by VehicleTypeFilterWrapper) -> title -> make
+        // The filter chain user -> vehicle type (MotorizedTypeFilter, used by VehicleTypeFilterWrapper) -> title -> make
         // -> model -> trim, each narrowing what the previous one left; a value below 1 lets everything through.
         [Fact]
         public void FiltersNarrowVehicleListInChainOrder()
@@ -41,7 +41,7 @@ namespace VcrApp.Tests.App
             Assert.Equal(new long[] { 1 }, chain.Aggregate((IEnumerable<VehicleProxy>)vehicles, (list, filter) => filter.Filter(list)).Select(x => x.vehicle_id));
         }
 
-        // J7: an online login reuses a cached session only for the same domain, login and password and only within
+        // An online login reuses a cached session only for the same domain, login and password and only within
         // LoginCacheActualTimeSeconds; otherwise it signs in again.
         [Fact]
         public void LoginCacheGivesSessionOnlyWhileFreshAndForSameCredentials()
@@ -56,7 +56,7 @@ namespace VcrApp.Tests.App
             Assert.Same(ApiSession.NullSession, LiveLoginSessionCache.checkCache("old", "l", "p"));
         }
 
-        // J6: the login form gets back the newest login's domain, login and language; the password comes back empty, as
+        // The login form gets back the newest login's domain, login and language; the password comes back empty, as
         // the remembered password's key is a placeholder.
         [Fact]
         public void LastLoginIsRestoredWithoutItsPassword()
@@ -71,7 +71,7 @@ namespace VcrApp.Tests.App
             Assert.Equal(new[] { "newest.example", "clerk", "", "Deutsch" }, new[] { domain, login, password, localization });
         }
 
-        // J7/J34: the domain typed into the login form reaches the ping and the sign-in as a bare host name, whether it
+        // The domain typed into the login form reaches the ping and the sign-in as a bare host name, whether it
         // was typed with http://, https://, www. or a trailing slash.
         [Fact]
         public void LoginDomainLosesSchemeWwwAndSlash()
@@ -89,7 +89,7 @@ namespace VcrApp.Tests.App
             DecodedTrimObject.SelectTrimFromList().Accept();
         }
 
-        // J23: the barcode window's last camera is kept per user: saving again replaces it, another user has none.
+        // The barcode window's last camera is kept per user: saving again replaces it, another user has none.
         [Fact]
         public void LastVideoDeviceIsKeptPerUser()
         {
@@ -103,7 +103,7 @@ namespace VcrApp.Tests.App
             Assert.Equal("", model.GetLastUserVideoDevice(user + 1));
         }
 
-        // J13: the images of a vehicle that leaves the inventory are removed, and only its own: not those of a vehicle
+        // The images of a vehicle that leaves the inventory are removed, and only its own: not those of a vehicle
         // whose id starts with its id.
         [Fact]
         public void RemovingVehicleImagesKeepsThoseOfLongerVehicleId()
@@ -116,7 +116,7 @@ namespace VcrApp.Tests.App
             Assert.True(File.Exists(ImagesHelper.BuildPath(ImagesHelper.CreateName("1", 77012))));
         }
 
-        // J34: the online check pings the login's domain: a host answers and Start raises Connected; a "host:port" text is
+        // The online check pings the login's domain: a host answers and Start raises Connected; a "host:port" text is
         // no host, so it counts as offline.
         [Fact]
         public void OnlineCheckAnswersForAHostAndNotForHostAndPort()

@@ -48,7 +48,7 @@ namespace VcrApp.Tests.App
             return proxy;
         }
 
-        // J11: each server default becomes one DefaultValue row of the user; syncing again updates, never duplicates.
+        // Each server default becomes one DefaultValue row of the user; syncing again updates, never duplicates.
         [Fact]
         public void SettingsDefaultsAreWrittenOncePerUser()
         {
@@ -68,7 +68,7 @@ namespace VcrApp.Tests.App
                     context.DefaultValues.Where(x => x.user_id == user).ToList().OrderBy(x => x.name).Select(x => x.name + "=" + x.value));
         }
 
-        // J11: each settings list of the server becomes the user's SettingsList rows and its default; a value the server
+        // Each settings list of the server becomes the user's SettingsList rows and its default; a value the server
         // drops is removed at the next sync. SyncSettings reads the session's user from ServiceController, so its step per
         // list runs here with the user that it passes.
         [Fact]
@@ -98,7 +98,7 @@ namespace VcrApp.Tests.App
             }
         }
 
-        // J7: the child and visible users of a sign-in are stored as LiveLoginStrategy hands them on; the inventory shows
+        // The child and visible users of a sign-in are stored as LiveLoginStrategy hands them on; the inventory shows
         // the visible users, and one that the server no longer lists is dropped.
         [Fact]
         public void SignInChildAndVisibleUsersGiveTheInventoryUsers()
@@ -118,7 +118,7 @@ namespace VcrApp.Tests.App
             Assert.Equal(new long[] { 1 }, model.GetInventoryUsersIds(answer.user_id));
         }
 
-        // J5: the translation archive that the server packs is downloaded and unpacked into the translations folder, and
+        // The translation archive that the server packs is downloaded and unpacked into the translations folder, and
         // its language is found there. The archive lies beside the folder: under Mono the folder's listing spells the
         // path of PathConfigs.LocalizationArchive with another separator, so the old files' clean-up would take it too.
         [Fact]
@@ -136,8 +136,8 @@ namespace VcrApp.Tests.App
             }
         }
 
-        // J13: vehicles of the server's etags are stored with their fields (the year as its look-up id), etag and report
-        // flag; a vehicle made locally with the same VIN (J20, id = |ReportId hash|) takes the server's id; a later
+        // Vehicles of the server's etags are stored with their fields (the year as its look-up id), etag and report
+        // flag; a vehicle made locally with the same VIN (id = |ReportId hash|) takes the server's id; a later
         // download of a changed vehicle updates the same row.
         [Fact]
         public void InventoryDownloadStoresVehiclesAndUpdatesThemInPlace()
@@ -181,7 +181,7 @@ namespace VcrApp.Tests.App
             }
         }
 
-        // J14: a queued image downloads into the images folder under <vehicle>-<global id>; a missing one fails after the
+        // A queued image downloads into the images folder under <vehicle>-<global id>; a missing one fails after the
         // retries and leaves no file.
         [Fact]
         public void QueuedImageIsDownloadedUnderItsProgramName()
@@ -200,7 +200,7 @@ namespace VcrApp.Tests.App
             Assert.False(File.Exists(ImagesHelper.BuildPath("101-4243")));
         }
 
-        // J14: an image that the server answers empty is not kept, so a later sync downloads it again.
+        // An image that the server answers empty is not kept, so a later sync downloads it again.
         [Fact]
         public void EmptyServedImageIsNotKept()
         {
@@ -214,7 +214,7 @@ namespace VcrApp.Tests.App
             Assert.False(File.Exists(ImagesHelper.BuildPath("101-4244")));
         }
 
-        // J14: every queued file is done once, whichever worker ends first, and the queue reports its end once. Start reads
+        // Every queued file is done once, whichever worker ends first, and the queue reports its end once. Start reads
         // ServiceController, so its two steps that run the workers are called here.
         [Fact]
         public void QueueWorkersDoEveryFileAndFinishOnce()
@@ -243,7 +243,7 @@ namespace VcrApp.Tests.App
             public bool Do(bool highPriority) { Thread.Sleep(Delay); Downloaded = true; Interlocked.Increment(ref DoneCount); return true; }
         }
 
-        // J30: the pricing validator passes a filled form and names each price left at zero.
+        // The pricing validator passes a filled form and names each price left at zero.
         [Fact]
         public void PricingValidatorNamesEachZeroPrice()
         {
