@@ -186,7 +186,7 @@ namespace VcrApp.Code.Controllers
 
         private static void BeginPing(string domain)
         {
-            ServiceController.OnlineStatusController.Start(domain, 3000);
+            ServiceController.OnlineStatusController.Start(domain, NetworkingConfig.PingTimeout);
         }
         private static void PingDone()
         {

@@ -10,6 +10,7 @@ using System;
 using System.Net.NetworkInformation;
 using System.Text;
 using System.Timers;
+using VcrApp.Code.Configs;
 using Timer = System.Timers.Timer;
 
 namespace VcrApp.Code.Controllers
@@ -99,7 +100,7 @@ namespace VcrApp.Code.Controllers
                 timer.Stop();
             }
             // 10000 ms gives one check every 10 seconds.
-            timer = new Timer(10000);
+            timer = new Timer(NetworkingConfig.PingRepeatDelay);
             timer.Elapsed += new ElapsedEventHandler(CheckingLoop);
 
             timer.Start();

@@ -81,7 +81,7 @@ namespace VcrApp.Code.LoadingQueue
 
                     tryCount++;
                     LogsController.Write(GetType(), e);
-                    if (tryCount > 5)
+                    if (tryCount > NetworkingConfig.FileDownloadingTryNumbers)
                     {
                         throw;
                     }

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using VcrApp.Code.Configs;
 using VcrApp.Code.Containers;
 using VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationController.Strategies;
 using VcrApp.Code.Helpers;
@@ -123,7 +124,7 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
                 }
                 catch (Exception e) {
                     exCounter++;
-                    if (exCounter > 5)
+                    if (exCounter > NetworkingConfig.ParallelImagesUploadingTryNumbers)
                     {
                         LogsController.Write(this.GetType(), e);
                         throw;

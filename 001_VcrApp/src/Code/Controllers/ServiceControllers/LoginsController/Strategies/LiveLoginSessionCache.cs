@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VcrApp.Code.Configs;
 using VcrApp.Code.Containers;
 using PRIDALOR.PRIDALOR;
 using PRIDALOR.PRIDALOR.Session;
@@ -37,7 +38,7 @@ namespace VcrApp.Code.Controllers.ServiceControllers.LoginsController.Strategies
                                          domain = domain,
                                          login = login,
                                          password = password,
-                                         signingTime = DateTime.Now.AddSeconds(300),
+                                         signingTime = DateTime.Now.AddSeconds(NetworkingConfig.LoginCacheActualTimeSeconds),
                                          SuccefullSession = ServiceController.UsersController.ApiProxy.SessionToken
                                      };
             SuccefullyLoginCache.RemoveAll(x => x.signingTime < DateTime.Now);
