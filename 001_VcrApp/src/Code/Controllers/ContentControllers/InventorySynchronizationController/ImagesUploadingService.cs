@@ -77,12 +77,11 @@ namespace VcrApp.Code.Controllers.ContentControllers.InventorySynchronizationCon
                     bgw.RunWorkerCompleted += (obj, e) =>
                     {
                         if (e.Error != null)
-                            uploadError = e.Error;
-                        _backgroundWorkersService.Remove(bgw);
-                        if (e.Error != null)
                         {
+                            uploadError = e.Error;
                             this.OnError(e.Error);
                         }
+                        _backgroundWorkersService.Remove(bgw);
                     };
                     bgw.RunWorkerAsync();
                     _backgroundWorkersService.Add(bgw);
