@@ -105,6 +105,12 @@ namespace VcrApp.Tests.App
             BackupsController.GetBackupList(_domain).Single().Recover(_domain);
             Assert.Equal(new long[] { 1 }, vehicleIds());
 
+            var removed = BackupsController.GetBackupList(_domain).First(); // a listed backup whose file is gone leaves the inventory as it is
+            File.Delete(removed.PathToBackUp);
+            DatabasesController.ClearPools();
+            Assert.Throws<Exception>(() => removed.Recover(_domain));
+            Assert.Equal(new long[] { 1 }, vehicleIds());
+
             var old = PathConfigs.BackupDatabasesDirectory + "old.db";
             var fresh = PathConfigs.BackupDatabasesDirectory + "fresh.db";
             File.WriteAllText(old, "");

@@ -50,15 +50,14 @@ namespace VcrApp.Code.Containers
 		    BackupsController.PrepareInventoryBackUp(domain);
 			string currentInventory = DatabasesController.GetInventoryDbDestination(domain);
 
-			if (File.Exists(currentInventory))
-			{
-				File.Delete(currentInventory);
-			}
-			// If the backup file is missing, this throws only after the current inventory file has
-			// already been deleted.
+			// A missing backup file throws before the current inventory file is touched.
 			if (!File.Exists(PathToBackUp))
 			{
 				throw new Exception("Listed backup not found: " + PathToBackUp);
+			}
+			if (File.Exists(currentInventory))
+			{
+				File.Delete(currentInventory);
 			}
 			// File.Copy does not overwrite, so the delete above is what lets this succeed when an
 			// inventory file already existed.
