@@ -69,6 +69,10 @@ namespace VcrApp.Tests.App
             Assert.Equal(new long[] { 11 }, vehicleIds());
             DataMigrationTool.InventoryMigration(_domain); // the DDL's hash is now current: no second backup and rebuild
             Assert.Single(BackupsController.GetBackupList(_domain), x => x.PathToBackUp.EndsWith(".db"));
+
+            connection.Open(); // a table list that can't be read fails the extract instead of giving an empty database
+            Assert.ThrowsAny<Exception>(() => connection.ExtractDatabaseToJson());
+            connection.Close();
         }
 
         // A report that can't be stored locally makes the save fail instead of passing as saved.

@@ -163,7 +163,7 @@ namespace VcrApp.Code.Helpers
             {
                 LogsController.Write(typeof(ObnelioSqliteHelper), e);
                 ConsoleHelper.WriteLine(e.Message);
-                return new string[0];
+                throw;
             }
         }
 
