@@ -312,9 +312,9 @@ namespace VcrApp.Serializers
         private static void setLocation(VehicleInspectionReport report, VehicleReportRestResponseObject instance)
         {
             report.LocationAndContact.Address = instance.physical_address ?? "";
-            report.LocationAndContact.PhysicalLocation = string.IsNullOrEmpty(instance.physical_address)
+            report.LocationAndContact.PhysicalLocation = string.IsNullOrEmpty(instance.physical_location_ind)
                 ? ServiceController.SystemModel.GetDefault("physical_location_ind")
-                : instance.physical_address;
+                : instance.physical_location_ind;
             report.LocationAndContact.PhysicalLocationCode = string.Empty;
 
             if (report.LocationAndContact.PhysicalLocation == DefaultValuesConfig.PhysicalLocationCodeActivationId)

@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 using System.Threading;
 using PRIDALOR.PRIDALOR;
 using PRIDALOR.PRIDALOR.Helpers;
+using PRIDALOR.PRIDALOR.Objects.Inventory;
 using PRIDALOR.PRIDALOR.Objects.User;
 using PRIDALOR.PRIDALOR.Session;
 using VcrApp.Code.Configs;
@@ -179,6 +180,18 @@ namespace VcrApp.Tests.App
                 Assert.Equal(new long[] { 43, 51 }, stored.Select(x => x.year)); // model years 2003 and 2011 as lu_year ids
                 Assert.Equal(new[] { true, false }, stored.Select(x => x.vcr_report_exists));
             }
+        }
+
+        // A downloaded report keeps its street address and its physical location apart; the location "dc" takes the code.
+        [Fact]
+        public void DownloadedReportKeepsAddressAndPhysicalLocationApart()
+        {
+            var report = new VehicleInspectionReport { LocationAndContact = new LocationAndContact() };
+            var served = new VehicleReportRestResponseObject { physical_address = "1 Main St", physical_location_ind = DefaultValuesConfig.PhysicalLocationCodeActivationId, physical_location_code = "L7", facilitated_auction_code = "FA1", inspection_company_id = "IC1" };
+            typeof(VehicleInspectionReportDeserializingHelper).GetMethod("setLocation", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { report, served });
+
+            Assert.Equal(new[] { "1 Main St", DefaultValuesConfig.PhysicalLocationCodeActivationId, "L7" },
+                new[] { report.LocationAndContact.Address, report.LocationAndContact.PhysicalLocation, report.LocationAndContact.PhysicalLocationCode });
         }
 
         // A queued image downloads into the images folder under <vehicle>-<global id>; a missing one fails after the
