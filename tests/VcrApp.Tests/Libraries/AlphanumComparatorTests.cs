@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VcrUtilsLib.Comparers;
@@ -22,6 +23,18 @@ namespace VcrApp.Tests.Libraries
             Assert.True("\u00C4rger".AreEqualInLowCase("\u00E4rger"));
             Assert.Equal("file", StringsHelper.GetFileNameFromPath(@"C:\dir\file"));
             Assert.Equal("", StringsHelper.GetExtension(@"C:\dir\file"));
+        }
+
+        private class Stamp
+        {
+            public DateTime Id { get; set; }
+        }
+
+        // Ids of a type with no Compare overload of its own (DateTime) are compared by value, not by reference.
+        [Fact]
+        public void IdComparerComparesIdsByValue()
+        {
+            Assert.True(IdComparer<Stamp>.Default.Equals(new Stamp { Id = new DateTime(2024, 3, 2) }, new Stamp { Id = new DateTime(2024, 3, 2) }));
         }
     }
 }

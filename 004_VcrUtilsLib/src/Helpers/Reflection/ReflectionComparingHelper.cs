@@ -80,9 +80,8 @@ namespace VcrUtilsLib.Helpers.Reflection
         {
             try
             {
-                // With both sides typed as object, == compares references, so two separately boxed
-                // equal numbers are unequal.
-                var result = val1 == val2;
+                // Compares values, so two separately boxed equal values are equal.
+                var result = Equals(val1, val2);
 
                 return result;
             }
