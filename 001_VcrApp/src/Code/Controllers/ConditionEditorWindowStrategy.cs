@@ -117,8 +117,6 @@ namespace VcrApp.Code.Controllers
 
 			conditionWindow.severityCombobox.IsEnabled = true;
 
-			conditionWindow.ShowDialog();
-
 			try
 			{
 				var vehicleCondition = ContentController.ReportsController.CurrentReport.VehicleCondition;
@@ -127,7 +125,7 @@ namespace VcrApp.Code.Controllers
 
 				if (conditionTemplate != null)
 				{
-					conditionWindow.ConditionImages.GetImages(conditionTemplate.ImagesEntries.Select(y => y.ImageEntry));
+					conditionWindow.ConditionImages.GetImages(conditionTemplate.ImagesEntries.OrderBy(y => y.Order).Select(y => y.ImageEntry));
 					conditionWindow.conditionCombobox.Text = conditionTemplate.Condition;
 					conditionWindow.severityCombobox.Text = conditionTemplate.Severity;
 					conditionWindow.descriptionNewTextBox.Text = conditionTemplate.DescriptionNew;
@@ -148,6 +146,8 @@ namespace VcrApp.Code.Controllers
 				VcrUtilsLib.LogsController.LogsController.Write(GetType(), exception);
 				throw;
 			}
+
+			conditionWindow.ShowDialog();
 		}
 
 		//Is called from Controller
