@@ -1,8 +1,8 @@
 /*
  * Makes a Thumb act as a splitter between two grid rows read from a RowDefinitionsContainer in its
- * DataContext. Dragging changes only the bottom row's height, within minimums on both rows. A
- * double-click collapses the bottom row into the top one, and the next double-click restores it
- * from _previousHeight. The thumb dims while the pointer is over it.
+ * DataContext. Dragging changes the bottom row's height, and the top's when it is in fixed
+ * pixels, within minimums on both rows. A double-click collapses the bottom row into the top one,
+ * and the next double-click restores it from _previousHeight. The thumb dims while the pointer is over it.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -103,6 +103,9 @@ namespace VcrResources.CustomUI
                 if (height.Value > 40 &&
                     bottomHeight.Value > 20)
                 {
+                    // A top row of fixed pixels, as a double-click leaves it, moves with the bottom one.
+                    if (rowDef.TopRowDefinition.Height.IsAbsolute)
+                        rowDef.TopRowDefinition.Height = height;
                     rowDef.BottomRowDefinition.Height = bottomHeight;
                 }
             }

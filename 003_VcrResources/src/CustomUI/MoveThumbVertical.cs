@@ -1,8 +1,9 @@
 /*
  * Makes a Thumb act as a splitter between two grid columns read from a ColumnDefinitionsContainer
- * in its DataContext, working like MoveThumb but on widths. Dragging sets only the right column's
- * width, while the left stays above 40 pixels and the right above 20. A double-click collapses the
- * right column into the left, and the next double-click restores it from _previousWidth.
+ * in its DataContext, working like MoveThumb but on widths. Dragging sets the right column's
+ * width, and the left's when it is in fixed pixels, while the left stays above 40 pixels and the
+ * right above 20. A double-click collapses the right column into the left, and the next
+ * double-click restores it from _previousWidth.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -100,8 +101,10 @@ namespace VcrResources.CustomUI
                 if (width.Value > 40 &&
                     oppositeWidth.Value > 20)
                 {
-                    // Only the right column is written; the left column's candidate width is only
-                    // checked against its limit.
+                    // A left column of fixed pixels, as a double-click leaves it, moves with the
+                    // right one; a star left column takes the rest by itself.
+                    if (columnDefinitionContainer.LeftColumnDefinition.Width.IsAbsolute)
+                        columnDefinitionContainer.LeftColumnDefinition.Width = width;
                     columnDefinitionContainer.RightColumnDefinition.Width = oppositeWidth;
                 }
             }
