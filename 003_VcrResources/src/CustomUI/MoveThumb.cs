@@ -2,7 +2,8 @@
  * Makes a Thumb act as a splitter between two grid rows read from a RowDefinitionsContainer in its
  * DataContext. Dragging changes the bottom row's height, and the top's when it is in fixed
  * pixels, within minimums on both rows. A double-click collapses the bottom row into the top one,
- * and the next double-click restores it from _previousHeight. The thumb dims while the pointer is over it.
+ * and the next double-click restores it from _previousHeight. The thumb dims while the pointer is
+ * over it.
  */
 using System.Collections.Generic;
 using System.Linq;
